@@ -3,7 +3,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-using RTL;
 
 public class Hud : MonoBehaviour {
     public Button _pasueButton;

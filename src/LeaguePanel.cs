@@ -132,7 +132,7 @@ public class LeaguePanel : MonoBehaviour
 			        {
 			            _Initialized();
 			        }
-			        , PlayFabLogin.Instance.PlayFabId
+			        , User.CurrentUser.PlayfabID
 			        , () => {
 			        _failMessage.SetActive(true);
 			        _fetchDataMessage.SetActive(false);

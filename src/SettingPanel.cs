@@ -42,7 +42,7 @@ public class SettingPanel : MonoBehaviour {
 		// Versions are compared as floats, so a version like "1.2.3" fails to parse and the local
 		// version text is kept.
 		bool isThisVersionAFloatNumber = float.TryParse (Application.version, out curVer);
-		bool isOnlineVersionAFloatNumber = float.TryParse (PlayFabLogin.Instance.CurrentOnlineVersion, out vv);
+		bool isOnlineVersionAFloatNumber = float.TryParse (User.CurrentUser.CurrentOnlineVersion, out vv);
 		if (isThisVersionAFloatNumber) {
 			if (isOnlineVersionAFloatNumber && vv > curVer)
 				_versionText.text = vv.ToString();

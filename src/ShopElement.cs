@@ -30,7 +30,7 @@ public class ShopElement : MonoBehaviour {
 			_priceText.text = _price.ToString("N0");
 			_offPriceText.gameObject.SetActive (false);
 
-			var pfl = PlayFabLogin.Instance;
+			var pfl = User.CurrentUser;
 			Debug.Log ("coins=" + pfl.CoinsK + ", price=" + pfl.PricesK);
 			// Any price or coin multiplier other than 1 shows the old price as a discount and
 			// rescales both values.

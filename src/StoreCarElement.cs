@@ -2,25 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Per-part coefficients handed to GetSeccondHand when building a second-hand car's diagnosis.
-/// </summary>
-public struct TechDiagInitialValues
-{
-    public float engine;
-    public float spark;
-    public float tire;
-    public float body;
-    public float lent;
-    public TechDiagInitialValues(float generalValue) {
-        engine = generalValue;
-        spark = generalValue;
-        tire = generalValue;
-        body = generalValue;
-        lent = generalValue;
-    }
-}
-
-/// <summary>
 /// One buyable car in the store, either brand new, second hand, or bought with real money.
 /// </summary>
 public class StoreCarElement : MonoBehaviour {

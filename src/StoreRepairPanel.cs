@@ -1,7 +1,5 @@
 using UnityEngine;
-using DObject = DarkTonic.MasterAudio.DTDynamicObject;
 using UnityEngine.UI;
-using EquaTaxi.RandEvents;
 
 public class StoreRepairPanel : MonoBehaviour {
 

@@ -76,6 +76,14 @@ public class User : MonoBehaviour
 
 
 
+    public float CoinsK = 1f;
+
+    public float PricesK = 1f;
+
+    public string CurrentOnlineVersion = string.Empty;
+
+
+
     public string PlayfabID
 
     {
@@ -705,6 +713,15 @@ public class User : MonoBehaviour
                   foreach (KeyValuePair<string, string> each in result.Data)
 
                       Debug.Log(each.Key + ": " + each.Value);
+
+                  // The store's multipliers and the newest version, as SettingPanel and ShopElement read them.
+                  string value;
+                  if (result.Data.TryGetValue("CoinsK", out value))
+                      CoinsK = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+                  if (result.Data.TryGetValue("PricesK", out value))
+                      PricesK = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+                  if (result.Data.TryGetValue("CurrentOnlineVersion", out value))
+                      CurrentOnlineVersion = value;
 
                   if (_done != null)
 
