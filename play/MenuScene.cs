@@ -1,10 +1,54 @@
+using System;
+using SytaVel;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>Scene 1, the main menu.</summary>
 public static class MenuScene
 {
     public static void Build()
     {
-        Kit.Make("Camera", null, typeof(Camera)).tag = "MainCamera";
+        Kit.Make("Camera", null, typeof(Camera), typeof(AudioListener)).tag = "MainCamera";
+        Transform canvas = Kit.Canvas("Canvas").transform;
+
+        MainMenu menu = Kit.Make("MainMenu", canvas).AddComponent<MainMenu>();
+        menu._settingPanelObj = Panels.Settings(canvas);
+        menu._famePanelObj = Panels.Fame(canvas);
+        menu._famePanelObj.GetComponent<FamePanel>().IsFromMainMenu = true;
+        menu._leaguePanelObj = Online.League(canvas);
+        // The driver that the phone's driver gift hands out.
+        menu._driverName = "Monir";
+        menu._driverAlias = "Monir";
+        menu._driverAge = 34;
+        menu._driverAddress = "Old town";
+        menu._driverSkill = 3;
+        Kit.Add<MainMenu>(menu.gameObject);
+        // The environment page: one button a value, as the scene's button events call the menu.
+        for (int i = 0; i < Enum.GetValues(typeof(Environments)).Length; i++)
+        {
+            int index = i;
+            Kit.Get<Button>(menu.page2.transform, "Environment" + i).onClick.AddListener(() => menu.EnvironmentButton_Click(index));
+        }
+
+        Panels.InfoBar(canvas);
+        Panels.Notif(canvas);
+        Phone(canvas);
+        Road.Spawner(false, null);
+    }
+
+    /// <summary>The phone, hidden until opened, with one gift of each category to collect.</summary>
+    static void Phone(Transform canvas)
+    {
+        GameObject phone = Kit.Make("Phone", canvas);
+        GameObject panel = Kit.Make("PhonePanel", phone.transform);
+        foreach (GiftCategories gift in Enum.GetValues(typeof(GiftCategories)))
+        {
+            Phone part = phone.AddComponent<Phone>();
+            part.PanelObj = panel;
+            part.GiftCategory = gift;
+            part.GiftItem = gift == GiftCategories.Money ? 1000 : 0;
+            part.CollectButton = Kit.Get<Button>(panel.transform, gift + "Gift");
+        }
+        panel.SetActive(false);
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using SytaVel;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The scenes of the build, as the engine would load them: 0 loading, 1 menu, 2 tutorial, 3 ride,
@@ -17,7 +18,7 @@ public static class Scenes
         EngineHost.RegisterScene(2, "Tutorial", RideScene.BuildTutorial);
         EngineHost.RegisterScene(3, "GamePlay", RideScene.BuildRide);
         EngineHost.RegisterScene(4, "Store", StoreScene.Build);
-        EngineHost.RegisterScene(5, "BannerTest", BannerTest);
+        EngineHost.RegisterScene(5, "BannerTest", Online.BannerTest);
     }
 
     /// <summary>Scene 0: the managers, kept across scenes by the start.</summary>
@@ -39,14 +40,15 @@ public static class Scenes
 
         GameObject banner = Kit.Canvas("Banner");
         banner.AddComponent<TapsellBannerManager>().parentGameObject = banner;
-        Kit.Add<TapsellBannerManager>(banner).zoneID = "banner";
+        TapsellBannerManager ads = Kit.Add<TapsellBannerManager>(banner);
+        ads.zoneID = "banner";
+        foreach (Component part in new Component[] { ads.titleText, ads.descText, ads.callToActionText, ads.bannerImage, ads.bannerIcon })
+        {
+            part.transform.SetParent(ads.contentGameObject.transform, false);
+        }
+        Kit.Get<Button>(ads.contentGameObject.transform, "Click").onClick.AddListener(ads.Banner_Clicked);
+        Kit.Get<Button>(ads.contentGameObject.transform, "Close").onClick.AddListener(ads.CloseButton_Click);
         Kit.Add<GameStart>(managers);
-    }
-
-    /// <summary>The native banner's test scene: the kept banner manager shows what it holds.</summary>
-    static void BannerTest()
-    {
-        Kit.Make("Camera", null, typeof(Camera)).tag = "MainCamera";
     }
 
     /// <summary>The notification texts that ship with the game, as the scene's text asset.</summary>

@@ -192,9 +192,10 @@ public class LeaguePanel : MonoBehaviour
 
     void SytaVel_LeagueSystem_OnPlayerWinInLeague (SytaVel.LeagueState state, int rank)
     {
-        // Rank 1 shows the win page; any other rank shows the lose page with that rank. The close
-        // button is hidden, so continue or claim is the only way out.
-        if(state==SytaVel.LeagueState.ended)
+        // A win reported for the current league (its days over) or the last one ends it: rank 1
+        // shows the win page; any other rank shows the lose page with that rank. The close button
+        // is hidden, so continue or claim is the only way out.
+        if(state==SytaVel.LeagueState.Current || state==SytaVel.LeagueState.Last)
         {
             _rankPageObj.SetActive (false);
             _registerPageObj.SetActive (false);
@@ -204,6 +205,7 @@ public class LeaguePanel : MonoBehaviour
             _winObj.SetActive (win);
             _loseObj.SetActive (!win);
             _loseObj.transform.Find("rank").GetComponent<Text>().text = rank.ToString();
+            SytaVel.LeagueSystem.GetTimeTStartOfNextLeague (_TimeForNextLeagueFetched);
         }
     }
 
@@ -281,7 +283,7 @@ public class LeaguePanel : MonoBehaviour
             // The template row is disabled in Start, so each copy has to be switched on.
             var element=Instantiate (_rankElementObj,_rankPageContent.transform);
             element.SetActive (true);
-            element.GetComponent<LeagueElement> ().FillElement (item.Rank, item.Name, item.Score, item.Trophy, item.IsMe);
+            element.GetComponent<LeagueElement> ().FillElement (item.Rank + 1, item.Name, item.Score, item.Trophy, item.IsMe);
             // Resets scale in case the parent's scale was copied into the new row.
             element.transform.localScale = Vector3.one;
         }

@@ -68,12 +68,15 @@ public class MainMenu : MonoBehaviour {
         SoundManager.Instance.StopSound_Cassette();
 		SoundManager.Instance.PlayMenuMusic();
 
-		// Subscribed on every Start with no unsubscribe, so each reload of the menu adds one more
-		// handler.
+		// Unsubscribed in OnDestroy, so a reloaded menu does not add one more handler.
 		Phone.OnCollected += Phone_OnCollected;
 
 		page2.SetActive (false);
 		page1.SetActive (true);
+	}
+
+	void OnDestroy () {
+		Phone.OnCollected -= Phone_OnCollected;
 	}
 
 	/// <summary>

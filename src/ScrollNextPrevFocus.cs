@@ -14,6 +14,12 @@ public class ScrollNextPrevFocus : MonoBehaviour {
 
     }
 
+    void OnShowPanel(bool show) {
+        if(show) {
+            FocusOnElement(true);
+        }
+    }
+
     public void FocusOnElement(bool onSelected) {
         if(onSelected) {
             FocusOnCurrent();

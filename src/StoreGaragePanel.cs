@@ -12,6 +12,12 @@ public class StoreGaragePanel : MonoBehaviour {
 	void Start() {
     }
 
+    void OnShowPanel(bool show) {
+        if(show) {
+            RefreshElements();
+        }
+    }
+
     public void RefreshElements() {
 		ScrollNextPrev scrollNextPrev = GetComponent<ScrollNextPrev> ();
 

@@ -39,7 +39,8 @@ public class StorePanels : MonoBehaviour {
 	public void ShowPanel(int index) {
 		for(int i = 0; i < _allPanelObjs.Count; i++) {
 			GameObject panelObj = _allPanelObjs[i];
-            // Every panel is told whether it is the one shown, so the others hide.
+            // Only the panel shown stays active, and it is told so.
+            panelObj.SetActive(i == index);
             panelObj.SendMessage("OnShowPanel", i == index, SendMessageOptions.DontRequireReceiver);
 		}
 	}
@@ -48,6 +49,7 @@ public class StorePanels : MonoBehaviour {
 		for(int i = 0; i < _allPanelObjs.Count; i++) {
 			GameObject panelObj = _allPanelObjs[i];
             panelObj.SendMessage("OnShowPanel", false, SendMessageOptions.DontRequireReceiver);
+            panelObj.SetActive(false);
 		}
     }
 

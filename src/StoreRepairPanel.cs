@@ -13,6 +13,12 @@ public class StoreRepairPanel : MonoBehaviour {
     void Update () {
     }
 
+    void OnShowPanel (bool show) {
+        if (show) {
+            ShowCurrentCarSymbol (true);
+        }
+    }
+
     /// <summary>
     /// Picks the badge sprite for the current taxi's brand and health condition and shows its name.
     /// </summary>

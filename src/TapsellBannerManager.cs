@@ -89,6 +89,20 @@ public class TapsellBannerManager : MonoBehaviour
 
 
 
+    private void Update()
+
+    {
+
+        // The banner test scene shows each filled ad while none is on screen; closing or clicking
+        // it goes back to the menu.
+        if (isAvailable && !contentGameObject.activeSelf && GameObject.Find("BannerTest") != null)
+
+            ShowAd(() => SceneTransitor.Instance.TransitScene(ScenesNumber.Menu, false));
+
+    }
+
+
+
     public void RequestAd ()
 
     {

@@ -61,14 +61,14 @@ public class Taxicab : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds money plus bounce to the balance, clamped to the range 0 to 999999. When the sum would
+    /// Adds money to the balance, clamped to the range 0 to 999999. When the sum would
     /// drop below zero the balance is set to 0 and the method returns early, so no MoneyChanged
     /// event fires and no quests advance.
     /// </summary>
     public void ChangeMoney(int money, bool fireEvent = true, int bounce = 0, int bounceColor = 0) {
-        // The bounce is applied on top of money, so money should not already include it. A green
-        // drop-off with destFair 100 passes money 120 and bounce 20, which adds 140 in total.
-        int acc = money + bounce;
+        // The bounce is the part of money that the fare's grade added or took, shown apart: a
+        // green drop-off with destFair 100 passes money 120 and bounce 20, which adds 120.
+        int acc = money;
         _money += acc;
         if (_money < 0) {
             _money = 0;
@@ -179,7 +179,9 @@ public class Taxicab : MonoBehaviour
         _money = Chauffeur.Instance.Money;
         Chauffeur.Instance.TempXp = Chauffeur.Instance.Experience;
     }
-    void Start() {}
+    void Start() {
+        SoundManager.Instance.PlaySound_Cassette();
+    }
 
     public string GetTaxiName() {
         string name = Taxicab.Instance.gameObject.name;

@@ -193,10 +193,6 @@ public class Vehicle : MonoBehaviour
         set
         {
             _allowMovementSign = value;
-            if (_allowMovementSign < 0)
-            {
-                _allowMovementSign = 0;
-            }
 
             // Any value above zero freezes Movement and honking. In the tutorial only the exact
             // steps to 1 and back to 0 mute and restore the engine. Raising the sign past 1 keeps

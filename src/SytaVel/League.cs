@@ -592,6 +592,7 @@ namespace SytaVel
 				if (!LeagueSystem.Instance.IsLeagueDays (timeResult)) {
 					IsLeagueRunning = false;
 					result (0);
+					return;
 				} else {
 					IsLeagueRunning = true;
 				}

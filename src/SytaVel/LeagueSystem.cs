@@ -105,10 +105,10 @@ namespace SytaVel
             set
             {
 
-                // This runs before playfabUsername is changed, so the comparison is against the
-                // local name. If the local name already matches, nothing is sent.
-                if (value != LeagueSystem.UserName)
+                // A name that differs from the server's is sent, and becomes the server's name.
+                if (value != playfabUsername)
                 {
+                    playfabUsername = value;
                     UpdateServerName(value);
                 }
             }

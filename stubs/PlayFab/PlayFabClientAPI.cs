@@ -1,6 +1,7 @@
-// Stand-in for the online service's client and game server (PlayFab): accounts kept in a file in the host's data folder, answers on a later frame.
+// Stand-in for the online service's client and game server (PlayFab): accounts kept in a file in the host's data folder, answers on a later frame; the server's clock starts at the UTC moment written in <data folder>/playfab-clock.txt when that file is there (else at this machine's), and runs on in real time.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -39,6 +40,7 @@ namespace PlayFab
         static List<Account> accounts;
         static string accountsPath;
         static Account session;
+        static TimeSpan clockAhead;
 
         // Reads the accounts of the current data folder from its file on first use; a new folder
         // is another device, so the session ends with it.
@@ -52,6 +54,10 @@ namespace PlayFab
                 accounts = File.Exists(path)
                     ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(path))
                     : new List<Account>();
+                string clock = Path.Combine(EngineHost.DataFolder, "playfab-clock.txt");
+                clockAhead = File.Exists(clock)
+                    ? DateTime.Parse(File.ReadAllText(clock), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal) - DateTime.UtcNow
+                    : TimeSpan.Zero;
             }
         }
 
@@ -137,6 +143,10 @@ namespace PlayFab
         {
             Answer(() =>
             {
+                if (string.IsNullOrEmpty(request.TitleId ?? PlayFabSettings.TitleId))
+                {
+                    throw new Refusal(PlayFabErrorCode.InvalidTitleId, "Must have a title id set to log in");
+                }
                 Account account = Accounts.FirstOrDefault(a => a.CustomId == request.CustomId);
                 bool created = false;
                 if (account == null)
@@ -286,7 +296,7 @@ namespace PlayFab
                 object result;
                 if (request.FunctionName == "getUTC")
                 {
-                    result = new { messageValue = new DateTimeOffset(DateTime.UtcNow).ToUnixTimeMilliseconds() };
+                    result = new { messageValue = new DateTimeOffset(DateTime.UtcNow + clockAhead).ToUnixTimeMilliseconds() };
                 }
                 else if (request.FunctionName == "GetPlayersScore")
                 {

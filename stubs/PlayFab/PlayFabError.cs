@@ -7,7 +7,8 @@ namespace PlayFab
     {
         NotAuthenticated = 1,
         AccountNotFound = 2,
-        CloudScriptNotFound = 3
+        CloudScriptNotFound = 3,
+        InvalidTitleId = 4
     }
 
     public class PlayFabError

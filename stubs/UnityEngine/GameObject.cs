@@ -76,7 +76,7 @@ namespace UnityEngine
             {
                 foreach (Type needed in require.Types)
                 {
-                    if (GetComponent(needed) == null)
+                    if (needed != type && GetComponent(needed) == null)
                     {
                         AddComponent(needed);
                     }
