@@ -30,6 +30,8 @@ public static class MenuScene
             Kit.Get<Button>(menu.page2.transform, "Environment" + i).onClick.AddListener(() => menu.EnvironmentButton_Click(index));
         }
 
+        Kit.Get<Button>(menu.page1.transform, "TestSceneButton").onClick.AddListener(menu.GoToTestScene);
+
         Panels.InfoBar(canvas);
         Panels.Notif(canvas);
         Phone(canvas);

@@ -78,11 +78,11 @@ public class OnlineTests
     [Fact]
     public void BannerFillsAfterThreeSecondsShowsInItsTestSceneAndRetriesFailuresAfter120Seconds()
     {
-        string output = new Host().Play("wait 4", "send MainMenu GoToTestScene", "wait 1", "show titleText Text text",
+        string output = new Host().Play("wait 4", "click TestSceneButton", "wait 1", "show titleText Text text",
             "show contentGameObject GameObject activeSelf", "send Banner Banner_Clicked", "wait 1", "scene",
             "send Banner onNoNetworkAction none", "wait 119", "show Banner TapsellBannerManager IsAdAvailable", "wait 2",
             "show Banner TapsellBannerManager IsAdAvailable");
-        Assert.Matches(@"filled for zone banner\s+> send MainMenu GoToTestScene", output);
+        Assert.Matches(@"filled for zone banner\s+> click TestSceneButton", output);
         Assert.Contains("titleText Text.text = Sample ad", output);
         Assert.Contains("contentGameObject GameObject.activeSelf = True", output);
         Assert.Contains("ads: banner clicked", output);
