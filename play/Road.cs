@@ -51,8 +51,8 @@ public static class Road
 
     /// <summary>
     /// The road of a ride, from the taxi at x 0 on, in the order a player meets it: passengers at the
-    /// kerb, slow cars, obstacles and pickups, the regions, a traffic light, a police car, and an
-    /// emergency car coming from behind in the far lane.
+    /// kerb, slow cars, obstacles and pickups, the regions with a police car at the first, a traffic
+    /// light, and an emergency car coming from behind in the far lane.
     /// </summary>
     public static void Ride()
     {
@@ -82,11 +82,13 @@ public static class Road
         Zone(road, "SectionNoStop", 330f, 30f, RegionTypes.NoStopping, 30, police);
         Light(road, 400f, new[] { 6f, 2f, 6f }, 0, police);
         Line(road, "Crosswalk", 430f, LineationTypes.Passer);
-        Car(road, "PublicCar2", 370f, 3, VehicleTypes.Public, 30f).AddComponent<PublicCar>();
+        // Changes lane away from the police car, then meets the stop line on red.
+        Car(road, "PublicCar2", 260f, 3, VehicleTypes.Public, 30f).AddComponent<PublicCar>();
         // The regions ask the generator for police only when they start after 200 of travel, which
-        // these, standing from the start, never do: a police car stands on the road itself.
-        Police(Car(road, "PoliceCar", 480f, 3, VehicleTypes.Police, 100f));
-        Car(road, "EmergencyCar", -200f, 1, VehicleTypes.Public, 60f).AddComponent<EmergencyCar>();
+        // these, standing from the start, never do: a police car stands on the road itself, where the
+        // generator would put one for the no-honking region (its middle, on the generator's lane).
+        Police(Car(road, "PoliceCar", 295f, 3, VehicleTypes.Police, 100f));
+        Car(road, "EmergencyCar", -60f, 1, VehicleTypes.Public, 60f).AddComponent<EmergencyCar>();
     }
 
     /// <summary>The tutorial's road: one passenger who rides to just before a light that stays red.</summary>

@@ -233,7 +233,7 @@ public class FailedPanel : MonoBehaviour {
 	}
 	
 	void OnDisable(){
-		if(_isForPause)
+		if(_isForPause && LevelTheme.Instance != null)
 			LevelTheme.Instance.ResumrGenerators ();
 		
 		Time.timeScale = 1f;

@@ -44,9 +44,9 @@ public class FamePanel : MonoBehaviour {
 		
 		_curFameIndex = -1;
 		for (int i = 0; i < FameFormatsList.Count; i++) {
-			// Picks the last rank whose threshold tempXp strictly exceeds, so the list is expected
-			// in ascending needXp order.
-			if (tempXp > FameFormatsList [i].needXp) {
+			// Picks the last rank that the stored xp has reached, so the list is expected in
+			// ascending needXp order.
+			if (cuXp >= FameFormatsList [i].needXp) {
 				_curFameIndex = i;
 			}
 		}
