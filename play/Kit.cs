@@ -49,6 +49,23 @@ public static class Kit
         return component;
     }
 
+    /// <summary>T on a new object under parent (on the parent itself for a null name): its own fields set first, then the rest wired.</summary>
+    public static T Part<T>(string name, Transform parent, Action<T> set) where T : Component
+    {
+        GameObject obj = name == null ? parent.gameObject : Make(name, parent);
+        T part = obj.AddComponent<T>();
+        set(part);
+        return Add<T>(obj);
+    }
+
+    public static void Hide(params GameObject[] objs)
+    {
+        foreach (GameObject obj in objs)
+        {
+            obj.SetActive(false);
+        }
+    }
+
     /// <summary>The object at path under root, made where missing.</summary>
     public static GameObject Child(Transform root, string path)
     {

@@ -11,18 +11,19 @@ public static class MenuScene
         Kit.Make("Camera", null, typeof(Camera), typeof(AudioListener)).tag = "MainCamera";
         Transform canvas = Kit.Canvas("Canvas").transform;
 
-        MainMenu menu = Kit.Make("MainMenu", canvas).AddComponent<MainMenu>();
-        menu._settingPanelObj = Panels.Settings(canvas);
-        menu._famePanelObj = Panels.Fame(canvas);
-        menu._famePanelObj.GetComponent<FamePanel>().IsFromMainMenu = true;
-        menu._leaguePanelObj = Online.League(canvas);
-        // The driver that the phone's driver gift hands out.
-        menu._driverName = "Monir";
-        menu._driverAlias = "Monir";
-        menu._driverAge = 34;
-        menu._driverAddress = "Old town";
-        menu._driverSkill = 3;
-        Kit.Add<MainMenu>(menu.gameObject);
+        MainMenu menu = Kit.Part<MainMenu>("MainMenu", canvas, m =>
+        {
+            m._settingPanelObj = Panels.Settings(canvas);
+            m._famePanelObj = Panels.Fame(canvas);
+            m._famePanelObj.GetComponent<FamePanel>().IsFromMainMenu = true;
+            m._leaguePanelObj = Online.League(canvas);
+            // The driver that the phone's driver gift hands out.
+            m._driverName = "Monir";
+            m._driverAlias = "Monir";
+            m._driverAge = 34;
+            m._driverAddress = "Old town";
+            m._driverSkill = 3;
+        });
         // The environment page: one button a value, as the scene's button events call the menu.
         for (int i = 0; i < Enum.GetValues(typeof(Environments)).Length; i++)
         {

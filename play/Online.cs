@@ -28,11 +28,10 @@ public static class Online
         return obj;
     }
 
-    /// <summary>The native banner's test scene: the kept banner manager shows what it holds while this scene's root is there.</summary>
+    /// <summary>The native banner's test scene: the kept banner manager shows what it holds while it is loaded.</summary>
     public static void BannerTest()
     {
         Kit.Make("Camera", null, typeof(Camera)).tag = "MainCamera";
-        Kit.Make("BannerTest", null);
     }
 
     static void Into(Object parent, params Object[] parts)

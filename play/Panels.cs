@@ -11,18 +11,18 @@ public static class Panels
     /// <summary>The drop-down notice, reading the notification texts.</summary>
     public static NotifMessage Notif(Transform canvas)
     {
-        return Make<NotifMessage>("NotifMessage", canvas, n => n._notifsText = Scenes.Notifications());
+        return Kit.Part<NotifMessage>("NotifMessage", canvas, n => n._notifsText = Scenes.Notifications());
     }
 
     /// <summary>The info bar (money, name, fame, avatar), with its coin shop and name panel.</summary>
     public static ChaufeurInfoLayout InfoBar(Transform canvas)
     {
         // Named as NotifMessage looks it up to open the coin shop.
-        return Make<ChaufeurInfoLayout>("ChauffeurInfoLayout", canvas, bar =>
+        return Kit.Part<ChaufeurInfoLayout>("ChauffeurInfoLayout", canvas, bar =>
         {
             bar._allAvatars = Kit.Pictures("Avatar", Drivers);
             bar._shopPanelObj = Shop(canvas);
-            bar._userNamePanelObj = Hidden(Make<UserNamePanel>("UserNamePanel", canvas, p => Anim(p)));
+            bar._userNamePanelObj = Hidden(Kit.Part<UserNamePanel>("UserNamePanel", canvas, p => Anim(p)));
             bar._userNamePanelObj.GetComponent<UserNamePanel>()._nameInputField.textComponent =
                 Kit.Get<Text>(bar._userNamePanelObj.transform, "_nameInputField/Text FA");
         });
@@ -31,10 +31,10 @@ public static class Panels
     /// <summary>The settings panel with its credits, inactive.</summary>
     public static GameObject Settings(Transform canvas)
     {
-        SettingPanel panel = Make<SettingPanel>("SettingPanel", canvas, p =>
+        SettingPanel panel = Kit.Part<SettingPanel>("SettingPanel", canvas, p =>
         {
             Anim(p);
-            p._creditPanelObj = Hidden(Make<CreditPanel>("CreditPanel", p.transform, c => Anim(c)));
+            p._creditPanelObj = Hidden(Kit.Part<CreditPanel>("CreditPanel", p.transform, c => Anim(c)));
         });
         Kit.Child(panel._soundButton.transform, "On");
         Kit.Child(panel._soundButton.transform, "Off");
@@ -44,11 +44,11 @@ public static class Panels
     /// <summary>The fame panel with its new-fame popup, inactive.</summary>
     public static GameObject Fame(Transform canvas)
     {
-        return Hidden(Make<FamePanel>("FamePanel", canvas, p =>
+        return Hidden(Kit.Part<FamePanel>("FamePanel", canvas, p =>
         {
             p._allAvatars = Kit.Pictures("Avatar", Drivers).ToArray();
             // The popup closes the panel two levels above it.
-            p._famePopup = Hidden(Make<FamePopup>("FamePopup", Anim(p), f => Anim(f)));
+            p._famePopup = Hidden(Kit.Part<FamePopup>("FamePopup", Anim(p), f => Anim(f)));
             string[] fames = { "Novice", "Cabbie", "Pro", "Star", "Legend" };
             int[] needXps = { 0, 100, 300, 1000, 100000 };
             p.FameFormatsList = new List<FameFormat>();
@@ -63,8 +63,8 @@ public static class Panels
     static GameObject Shop(Transform canvas)
     {
         // On the canvas and active, so that the store's elements find its Instance.
-        StorePurchasedPopup popup = Make<StorePurchasedPopup>("StorePurchasedPopup", canvas, p => { });
-        ShopPanel shop = Make<ShopPanel>("ShopPanel", canvas, s =>
+        StorePurchasedPopup popup = Kit.Part<StorePurchasedPopup>("StorePurchasedPopup", canvas, p => { });
+        ShopPanel shop = Kit.Part<ShopPanel>("ShopPanel", canvas, s =>
         {
             s._purchasedPopup = popup;
             s._freeGotClose = Kit.Get<Button>(s.transform, "FreeGotPopup/_freeGotClose");
@@ -82,21 +82,13 @@ public static class Panels
 
     static void Pack(Transform packs, string name, ShopTypes type, int coin, int price, int sku)
     {
-        Make<ShopElement>(name, packs, e =>
+        Kit.Part<ShopElement>(name, packs, e =>
         {
             e._shopType = type;
             e._coin = coin;
             e._price = price;
             e._skuIndex = sku;
         });
-    }
-
-    /// <summary>A new object with T, its fields set first, then the rest wired by Kit.</summary>
-    static T Make<T>(string name, Transform parent, Action<T> set) where T : Component
-    {
-        T part = Kit.Make(name, parent).AddComponent<T>();
-        set(part);
-        return Kit.Add<T>(part.gameObject);
     }
 
     /// <summary>The "AnimObject" child that the panel scales in.</summary>
@@ -107,7 +99,7 @@ public static class Panels
 
     static GameObject Hidden(Component panel)
     {
-        panel.gameObject.SetActive(false);
+        Kit.Hide(panel.gameObject);
         return panel.gameObject;
     }
 }

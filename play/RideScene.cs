@@ -16,17 +16,18 @@ public static class RideScene
         taxi.GetComponent<Vehicle>().IsTutorial = true;
         Viator viator = Road.Tutorial();
 
-        TutorialPanel panel = Kit.Make("TutorialPanel", Kit.Canvas("Canvas").transform).AddComponent<TutorialPanel>();
-        panel._cameraObj = camera;
-        panel._viatorObj = viator.gameObject;
-        panel._startTravel = 5f;
-        panel._brakeTravel = 20f;
-        panel._carryTravel = 30f;
-        panel._gasTravel = 60f;
-        panel._dodgeUpTravel = 70f;
-        panel._getOffTravel = 90f;
-        panel._finishedTravel = 170f;
-        Kit.Add<TutorialPanel>(panel.gameObject);
+        TutorialPanel panel = Kit.Part<TutorialPanel>("TutorialPanel", Kit.Canvas("Canvas").transform, p =>
+        {
+            p._cameraObj = camera;
+            p._viatorObj = viator.gameObject;
+            p._startTravel = 5f;
+            p._brakeTravel = 20f;
+            p._carryTravel = 30f;
+            p._gasTravel = 60f;
+            p._dodgeUpTravel = 70f;
+            p._getOffTravel = 90f;
+            p._finishedTravel = 170f;
+        });
         foreach (GameObject step in new[] { panel._startStepObj, panel._brakeStepObj, panel._gasStepObj, panel._redLightStepObj })
         {
             Kit.Child(step.transform, "coll/hand");
@@ -46,7 +47,7 @@ public static class RideScene
         Kit.Child(panel._mirrorObj.transform, "Icon/quote");
         Kit.Child(panel._mirrorObj.transform, "hand");
         Kit.Child(panel._mirrorObj.transform, "text");
-        Hide(Kit.Child(panel._mirrorObj.transform, "Icon"), panel._startStepFinishedObj, panel._dodgeStepObj, panel._dodgeStepFinishedObj,
+        Kit.Hide(Kit.Child(panel._mirrorObj.transform, "Icon"), panel._startStepFinishedObj, panel._dodgeStepObj, panel._dodgeStepFinishedObj,
             panel._brakeStepObj, panel._brakeStepFinishedObj, panel._gasStepObj, panel._gasStepFinishedObj, panel._dodgeUpStepObj,
             panel._byeTaxiStepFinishedObj, panel._redLightStepObj, panel._redLightStepFinishedObj, panel._endPopupObj);
     }
@@ -58,13 +59,14 @@ public static class RideScene
         Road.Ride();
         Transform canvas = Kit.Canvas("Canvas").transform;
         ChaufeurInfoLayout info = Panels.InfoBar(canvas);
-        Hud hud = Kit.Make("Hud", canvas).AddComponent<Hud>();
-        hud._faildPanelObj = Failed(canvas);
-        hud._chaufeurInfoLayout = info;
-        hud._repairShopLayoutTr = (RectTransform)RepairShop(hud.transform).transform;
-        hud._allViatorIcons = Kit.Pictures("Viator", Enum.GetValues(typeof(ViatorNames)).Length);
-        hud._fineBilNames = Enum.GetNames(typeof(LawBreakTypes));
-        Kit.Add<Hud>(hud.gameObject);
+        Hud hud = Kit.Part<Hud>("Hud", canvas, h =>
+        {
+            h._faildPanelObj = Failed(canvas);
+            h._chaufeurInfoLayout = info;
+            h._repairShopLayoutTr = (RectTransform)RepairShop(h.transform).transform;
+            h._allViatorIcons = Kit.Pictures("Viator", Enum.GetValues(typeof(ViatorNames)).Length);
+            h._fineBilNames = Enum.GetNames(typeof(LawBreakTypes));
+        });
         // The pedals stand low at the sides, off the middle of the screen where a swipe begins.
         hud._touchPrevents = new[] { hud._startTr, hud._brakeTr, hud._honkTr, hud._gasTr };
         for (int i = 0; i < hud._touchPrevents.Length; i++)
@@ -83,7 +85,7 @@ public static class RideScene
         Kit.Get<Text>(hud._earnedMoneyFlyText.transform, "Bounce");
         Badge(hud._noStopRangeTr, "No stopping from here on");
         Badge(hud._noHonkRangeTr, "No honking from here on");
-        Hide(hud._earnedMoneyText.gameObject, hud._earnedMoneyFlyText.gameObject, hud._earnedCoinFlyImage.gameObject);
+        Kit.Hide(hud._earnedMoneyText.gameObject, hud._earnedMoneyFlyText.gameObject, hud._earnedCoinFlyImage.gameObject);
         Panels.Notif(canvas);
     }
 
@@ -98,37 +100,37 @@ public static class RideScene
     /// <summary>The failed and pause panel, hidden: the page with the lose page, quests and special offer, and the repair shop.</summary>
     static GameObject Failed(Transform canvas)
     {
-        FailedPanel panel = Kit.Make("FailedPanel", canvas).AddComponent<FailedPanel>();
-        Transform page = Kit.Child(panel.transform, "FailedPage/AnimObject").transform;
-        panel._repairShopObj = RepairShop(panel.transform);
-        panel._specialOfferObj = Kit.Make("SpecialOffer", page, typeof(SpecialOfferLayout));
-        panel._settingPanelObj = Panels.Settings(canvas);
-        panel._famePageObj = Panels.Fame(canvas);
-        panel._leaguePanelObj = Online.League(canvas);
-        panel._videoSeenClose = Kit.Get<Button>(panel.transform, "VideoSeen/_videoSeenClose");
-        Kit.Add<FailedPanel>(panel.gameObject);
+        Transform page = null;
+        FailedPanel panel = Kit.Part<FailedPanel>("FailedPanel", canvas, p =>
+        {
+            page = Kit.Child(p.transform, "FailedPage/AnimObject").transform;
+            p._repairShopObj = RepairShop(p.transform);
+            p._specialOfferObj = Kit.Make("SpecialOffer", page, typeof(SpecialOfferLayout));
+            p._settingPanelObj = Panels.Settings(canvas);
+            p._famePageObj = Panels.Fame(canvas);
+            p._leaguePanelObj = Online.League(canvas);
+            p._videoSeenClose = Kit.Get<Button>(p.transform, "VideoSeen/_videoSeenClose");
+        });
 
-        FailedLosePage lose = Kit.Make("LosePage", page).AddComponent<FailedLosePage>();
-        lose._messageTexts = new[] { Kit.Get<Text>(lose.transform, "OutOfHearts"), Kit.Get<Text>(lose.transform, "Arrested") };
-        lose._messageTexts[0].text = "No hearts left";
-        lose._messageTexts[1].text = "Arrested by the police";
-        Kit.Add<FailedLosePage>(lose.gameObject);
+        Kit.Part<FailedLosePage>("LosePage", page, lose =>
+        {
+            lose._messageTexts = new[] { Kit.Get<Text>(lose.transform, "OutOfHearts"), Kit.Get<Text>(lose.transform, "Arrested") };
+            lose._messageTexts[0].text = "No hearts left";
+            lose._messageTexts[1].text = "Arrested by the police";
+        });
 
         // A quest element finds the layout three parents above it.
         QuestLayout quests = Kit.Make("QuestLayout", page).AddComponent<QuestLayout>();
         quests._questsParentObj = Kit.Child(quests.transform, "Scroll/Content");
-        QuestElement element = Kit.Make("QuestElement", quests.transform).AddComponent<QuestElement>();
-        element._failedPanelObj = panel.gameObject;
-        quests._questElementObj = Kit.Add<QuestElement>(element.gameObject).gameObject;
-        Hide(element.gameObject, panel._videoButton.gameObject, panel._videoSeenClose.transform.parent.gameObject, panel._submitRecordWatingObj, panel.gameObject);
+        QuestElement element = Kit.Part<QuestElement>("QuestElement", quests.transform, e => e._failedPanelObj = panel.gameObject);
+        quests._questElementObj = element.gameObject;
+        Kit.Hide(element.gameObject, panel._videoButton.gameObject, panel._videoSeenClose.transform.parent.gameObject, panel._submitRecordWatingObj, panel.gameObject);
         return panel.gameObject;
     }
 
     static GameObject RepairShop(Transform parent)
     {
-        RepairShopLayout shop = Kit.Make("RepairShop", parent).AddComponent<RepairShopLayout>();
-        shop._techDiagPaper = Kit.Make("Paper", shop.transform, typeof(TechDiagnosisPaper));
-        Kit.Add<RepairShopLayout>(shop.gameObject);
+        RepairShopLayout shop = Kit.Part<RepairShopLayout>("RepairShop", parent, r => r._techDiagPaper = Kit.Make("Paper", r.transform, typeof(TechDiagnosisPaper)));
         foreach (Button button in new[] { shop._engineButton, shop._sparkButton, shop._lentButton, shop._tireButton, shop._bodyButton, shop._allButton })
         {
             Kit.Get<Text>(button.transform, "Price");
@@ -142,13 +144,5 @@ public static class RideScene
         Text label = Kit.Get<Text>(badge, "Text");
         label.text = text;
         label.gameObject.AddComponent<TextLineBreakeCorrector>().LineLength = 12;
-    }
-
-    static void Hide(params GameObject[] objs)
-    {
-        foreach (GameObject obj in objs)
-        {
-            obj.SetActive(false);
-        }
     }
 }

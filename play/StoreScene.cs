@@ -21,7 +21,7 @@ public static class StoreScene
         GameObject carPaper = Kit.Make("Paper", cars.transform, typeof(TechDiagnosisPaper));
         foreach (TaxiBrands brand in Enum.GetValues(typeof(TaxiBrands)))
         {
-            StoreCarElement car = Part<StoreCarElement>(brand.ToString(), Kit.Child(cars.transform, "Items").transform, e => e._techDiagPaper = carPaper);
+            StoreCarElement car = Kit.Part<StoreCarElement>(brand.ToString(), Kit.Child(cars.transform, "Items").transform, e => e._techDiagPaper = carPaper);
             car._taxiBrand = brand;
             car._price = 300 * (1 + (int)brand);
             car._secondHandPrice = car._price / 2;
@@ -34,7 +34,7 @@ public static class StoreScene
         {
             p._elementGroup = Kit.Child(p.transform, "Items");
             p._techDiagPaper = Kit.Make("Paper", p.transform, typeof(TechDiagnosisPaper));
-            p._elementObject = Part<StoreGarageElement>("GarageElement", p.transform, e => e._panelObject = p.gameObject).gameObject;
+            p._elementObject = Kit.Part<StoreGarageElement>("GarageElement", p.transform, e => e._panelObject = p.gameObject).gameObject;
             p._elementObject.SetActive(false);
         });
         Items(Scroll<StoreDriverPanel>("DriverPanel", panels, null), StoreItemTypes.Driver, typeof(StoreDriverTypes), 200);
@@ -43,12 +43,12 @@ public static class StoreScene
 
         GameObject repair = Kit.Make("RepairPanel", panels.transform);
         GameObject layout = Kit.Make("RepairShop", repair.transform);
-        Part<RepairShopLayout>(null, layout.transform, r => r._techDiagPaper = Kit.Make("Paper", layout.transform, typeof(TechDiagnosisPaper)));
+        Kit.Part<RepairShopLayout>(null, layout.transform, r => r._techDiagPaper = Kit.Make("Paper", layout.transform, typeof(TechDiagnosisPaper)));
         foreach (Button button in layout.GetComponentsInChildren<Button>(true))
         {
             Kit.Get<Text>(button.transform, "Price");
         }
-        Part<StoreRepairPanel>(null, repair.transform, r => r._repairShopLayoutObj = layout);
+        Kit.Part<StoreRepairPanel>(null, repair.transform, r => r._repairShopLayoutObj = layout);
         panels._allPanelObjs.Add(repair);
 
         // The tabs: a toggle group of six panel tabs, the first one on, and the back tab.
@@ -58,7 +58,7 @@ public static class StoreScene
         {
             bool back = i == tabs.Length - 1;
             GameObject tab = Kit.Make(tabs[i], group.transform, back ? typeof(Button) : typeof(Toggle));
-            Part<StoreTab>(null, tab.transform, t => { t._storePanelObj = panels.gameObject; t._panelNumber = back ? -1 : i + 1; });
+            Kit.Part<StoreTab>(null, tab.transform, t => { t._storePanelObj = panels.gameObject; t._panelNumber = back ? -1 : i + 1; });
             Kit.Get<Text>(tab.transform, "Text");
             if (!back)
             {
@@ -78,7 +78,7 @@ public static class StoreScene
     {
         GameObject obj = Kit.Make(name, panels.transform, typeof(ScrollNextPrev), typeof(ScrollNextPrevFocus));
         panels._allPanelObjs.Add(obj);
-        return Part<T>(null, obj.transform, set ?? (p => { }));
+        return Kit.Part<T>(null, obj.transform, set ?? (p => { }));
     }
 
     /// <summary>The drivers, cassettes or horns: one element a type, priced by its place, with its sound.</summary>
@@ -115,14 +115,5 @@ public static class StoreScene
     {
         Kit.Get<Text>(buy.transform, "Price");
         panel.GetComponent<ScrollNextPrev>().ItemElements.Add(buy.transform.parent.gameObject);
-    }
-
-    /// <summary>A part whose object fields are set before the rest is wired; a null name puts it on the parent.</summary>
-    static T Part<T>(string name, Transform parent, Action<T> set) where T : Component
-    {
-        GameObject obj = name == null ? parent.gameObject : Kit.Make(name, parent);
-        T part = obj.AddComponent<T>();
-        set(part);
-        return Kit.Add<T>(obj);
     }
 }

@@ -2,6 +2,8 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
+using UnityEngine.SceneManagement;
+
 using TapsellSDK;
 
 using Random = UnityEngine.Random;
@@ -95,7 +97,7 @@ public class TapsellBannerManager : MonoBehaviour
 
         // The banner test scene shows each filled ad while none is on screen; closing or clicking
         // it goes back to the menu.
-        if (isAvailable && !contentGameObject.activeSelf && GameObject.Find("BannerTest") != null)
+        if (isAvailable && !contentGameObject.activeSelf && SceneManager.GetActiveScene().name == "BannerTest")
 
             ShowAd(() => SceneTransitor.Instance.TransitScene(ScenesNumber.Menu, false));
 

@@ -3,38 +3,17 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 /// <summary>After the ride: the failed and pause panel, quests, XP and fame, the special offer and the league score (issue 6).</summary>
 public class AfterRideTests
 {
-    static string P(string pedal)
-    {
-        return "send Hud ButtonEventFunc " + pedal;
-    }
-
-    static readonly string[] Coins = { "click _moneyButton", "click Instageram/_buyButton", "click Telegram/_buyButton", "click ShopPanel/_closeButton" };
     static readonly string[] Ride = { "send MainMenu EnvironmentButton_Click 0", "wait 1", P("start_down"), "wait 1", P("start_up") };
     // Into the slow car in lane 3 at 130: game over, and the failed page a second later.
     static readonly string[] Crash = Ride.Concat(new[] { "wait 1", "key DownArrow", "release DownArrow", P("gas_down"), "wait 14" }).ToArray();
     // Two B keys take four hearts, the coins at 250 pay 30 and a honk in the no-honking zone takes the last heart.
     static readonly string[] OutOfHearts = Ride.Concat(new[] { P("gas_down"), "wait 2", "key B", "release B", "wait 1", "key B", "release B",
         "wait 16", "key H", "release H", "wait 6" }).ToArray();
-
-    static string Play(Host host, params string[][] parts)
-    {
-        return host.Boot(parts.SelectMany(p => p).ToArray());
-    }
-
-    static string[] Do(params string[] commands)
-    {
-        return commands;
-    }
-
-    static string[] Shown(string output)
-    {
-        return output.Split('\n').Where(line => !line.StartsWith(">") && line.Contains(" = "))
-            .Select(line => line.Substring(line.IndexOf(" = ") + 3)).ToArray();
-    }
 
     [Fact]
     public void TheFailedPageAndThePausePanelShowTheRideStopTimeAndLeadOn()
@@ -133,14 +112,6 @@ public class AfterRideTests
     {
         EngineHost.Reset();
         Program.Run(new StringReader("wait 3"), new StringWriter(), data);
-    }
-
-    static void Wait(float seconds)
-    {
-        for (int i = 0; i < Math.Round(seconds / Program.FrameTime); i++)
-        {
-            EngineHost.Frame(Program.FrameTime);
-        }
     }
 
     [Fact]

@@ -1,5 +1,8 @@
+using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,5 +38,65 @@ public sealed class Host
         all[0] = "wait 3";
         commands.CopyTo(all, 1);
         return Play(all);
+    }
+
+    /// <summary>The coin shop's two social packs, 1000 coins, from the menu.</summary>
+    public static readonly string[] Coins = { "click _moneyButton", "click Instageram/_buyButton", "click Telegram/_buyButton", "click ShopPanel/_closeButton" };
+
+    /// <summary>A press or release of the HUD's on-screen button in a ride.</summary>
+    public static string P(string pedal)
+    {
+        return "send Hud ButtonEventFunc " + pedal;
+    }
+
+    /// <summary>Boots to the menu and plays the command lists one after another.</summary>
+    public static string Play(Host host, params string[][] parts)
+    {
+        return host.Boot(parts.SelectMany(p => p).ToArray());
+    }
+
+    public static string[] Do(params string[] commands)
+    {
+        return commands;
+    }
+
+    /// <summary>What the show commands printed, in order.</summary>
+    public static string[] Shown(string output)
+    {
+        return output.Split('\n').Where(line => !line.StartsWith(">") && line.Contains(" = "))
+            .Select(line => line.Substring(line.IndexOf(" = ") + 3)).ToArray();
+    }
+
+    /// <summary>Each text stands in the output after the one before it.</summary>
+    public static void InOrder(string output, params string[] lines)
+    {
+        for (int i = 1; i < lines.Length; i++)
+        {
+            Assert.InRange(output.IndexOf(lines[i - 1]), 0, output.IndexOf(lines[i]));
+        }
+    }
+
+    /// <summary>What the game printed since the last InRide.</summary>
+    public static StringWriter Log;
+
+    /// <summary>In this process: boots a new phone to the menu, lets the current taxi be worn, and loads a ride.</summary>
+    public static Taxicab InRide(Action<TechDiagnosisParams> wear = null, int scene = 3)
+    {
+        EngineHost.Reset();
+        Log = new StringWriter();
+        Program.Run(new StringReader("wait 3"), Log, new Host().Data);
+        wear?.Invoke(Chauffeur.Instance.CurrentTaxi.TechDiagnosis);
+        EngineHost.LoadScene(scene);
+        Wait(0.1f);
+        return Taxicab.Instance;
+    }
+
+    /// <summary>In this process: runs the frames of that many seconds.</summary>
+    public static void Wait(float seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds / Program.FrameTime); i++)
+        {
+            EngineHost.Frame(Program.FrameTime);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 /// <summary>The menu, the phone gift, settings, the player's name, notices and the saved profile (issue 7).</summary>
 public class MenuTests
@@ -183,13 +184,6 @@ public class MenuTests
     {
         return string.Join("\n", c.TaxisList.Select(t => t.ToJsonObject()).Concat(new[] { c.CurrentDriver.ToJsonObject(),
             c.CurrentCassette.ToJsonObject(), c.CurrentHorn.ToJsonObject() }));
-    }
-
-    /// <summary>What the show commands printed, in order.</summary>
-    static string[] Shown(string output)
-    {
-        return output.Split('\n').Where(line => !line.StartsWith(">") && line.Contains(" = "))
-            .Select(line => line.Substring(line.IndexOf(" = ") + 3)).ToArray();
     }
 
     static string Pref(Host host, string key)

@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using SytaVel;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 /// <summary>The account, the server time, the league, the ads and the banner.</summary>
 public class OnlineTests
@@ -256,13 +257,5 @@ public class OnlineTests
         User.CurrentUser.SignIn();
         Wait(1);
         return log;
-    }
-
-    static void Wait(float seconds)
-    {
-        for (int i = 0; i < seconds * 30; i++)
-        {
-            EngineHost.Frame(1f / 30f);
-        }
     }
 }

@@ -4,15 +4,11 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 /// <summary>A ride (issue 4) and the tutorial ride (issue 7, job 3).</summary>
 public class RideTests
 {
-    static string P(string pedal)
-    {
-        return "send Hud ButtonEventFunc " + pedal;
-    }
-
     static readonly string Start = P("start_down") + "\nwait 1\n" + P("start_up");
 
     /// <summary>Boots, takes the first environment from the menu and runs the commands in the ride.</summary>
@@ -21,20 +17,9 @@ public class RideTests
         return host.Boot(new[] { "send MainMenu EnvironmentButton_Click 0", "wait 1" }.Concat(commands).ToArray());
     }
 
-    static string[] Shown(string output)
-    {
-        return output.Split('\n').Where(line => !line.StartsWith(">") && line.Contains(" = "))
-            .Select(line => line.Substring(line.IndexOf(" = ") + 3)).ToArray();
-    }
-
     static float F(string value)
     {
         return float.Parse(value, CultureInfo.InvariantCulture);
-    }
-
-    static void Before(string output, string first, string then)
-    {
-        Assert.InRange(output.IndexOf(first), 0, output.IndexOf(then));
     }
 
     [Fact]
@@ -50,7 +35,7 @@ public class RideTests
             "key D", "wait 3", "show Taxi(Clone) Vehicle CurrentEngineState");
         string[] v = Shown(output);
         Assert.Equal(new[] { "Off", "On" }, v.Take(2));
-        Before(output, "EngineTurnedOn", "sound: DriverSource Default_StartSingleOn");
+        InOrder(output, "EngineTurnedOn", "sound: DriverSource Default_StartSingleOn");
         Assert.True(F(v[3]) > 19.5f && Math.Abs(F(v[2]) - F(v[3])) < 0.05f);
         Assert.True(F(v[5]) > 0f && F(v[6]) > F(v[5]));
         // The lane changes while moving, not while stopped.
@@ -59,7 +44,7 @@ public class RideTests
         Assert.Contains("> key H\nsound: HornSource Horn1", output);
         // B is fined by the HUD and by the cab: two hearts.
         Assert.Equal("3", v[11]);
-        Before(output, "EngineConkedOut", "EngineTurnedOff");
+        InOrder(output, "EngineConkedOut", "EngineTurnedOff");
         Assert.Equal("Off", v[12]);
         Assert.Contains("sound: CassetteSource Cassette1", output);
     }
@@ -83,10 +68,10 @@ public class RideTests
         Assert.Equal(2, output.Split("ViatorsHailed").Length - 1);
         Assert.Contains("> release H\n> wait 2\nViatorsHailed", output);
         Assert.Single(output.Split('\n'), "CabinFull");
-        Before(output, "CabinFull", "ViatorMissed");
+        InOrder(output, "CabinFull", "ViatorMissed");
         // Within 20 of the drop-off; stopped within 2 of it: travel 100 x FairCoef 1 x coef 1.5, +20 %.
-        Before(output, "ViatorArrived", "ViatorGetOff");
-        Before(output, "DrivingUnsafe", "ViatorScared");
+        InOrder(output, "ViatorArrived", "ViatorGetOff");
+        InOrder(output, "DrivingUnsafe", "ViatorScared");
         Assert.Contains("ViatorJumpOut", output);
     }
 
@@ -97,7 +82,7 @@ public class RideTests
         string crash = Ride(host, Start, "wait 1", "key DownArrow", "release DownArrow", P("gas_down"), "wait 12",
             "show FailedPanel GameObject activeSelf", "wait 1.2", "show FailedPanel GameObject activeSelf",
             "show FailedPanel/FailedPage/AnimObject/LosePage GameObject activeSelf");
-        Before(crash, "Accident\nsound: Accident Accident\nsound: DriverSource Default_Accident\nGameOver", "no active object FailedPanel");
+        InOrder(crash, "Accident\nsound: Accident Accident\nsound: DriverSource Default_Accident\nGameOver", "no active object FailedPanel");
         Assert.Equal(new[] { "True" }, Shown(crash));
         Assert.Contains("no active object FailedPanel/FailedPage/AnimObject/LosePage", crash);
 
@@ -162,34 +147,12 @@ public class RideTests
             "> swipe up", "Woman_TaxiGetOff", "Default_RedLightCross", "> click ContinueButton", "scene loaded: 3 GamePlay" };
         for (int i = 1; i < steps.Length; i++)
         {
-            Before(output, steps[i - 1], steps[i]);
+            InOrder(output, steps[i - 1], steps[i]);
         }
 
         string again = host.Boot("click _tutButton", "wait 1", "click _exitButton", "wait 1");
         Assert.InRange(again.IndexOf("scene loaded: 2 Tutorial"), 0, again.IndexOf("> click _exitButton"));
         Assert.True(again.LastIndexOf("scene loaded: 1 Menu") > again.IndexOf("> click _exitButton"));
-    }
-
-    static StringWriter log;
-
-    /// <summary>In this process: boots to the menu on a new phone, lets the current taxi be worn, and loads a ride.</summary>
-    static Taxicab InRide(Action<TechDiagnosisParams> wear = null, int scene = 3)
-    {
-        EngineHost.Reset();
-        log = new StringWriter();
-        Program.Run(new StringReader("wait 3"), log, Path.Combine(Path.GetTempPath(), "taxi-ride-" + Path.GetRandomFileName()));
-        wear?.Invoke(Chauffeur.Instance.CurrentTaxi.TechDiagnosis);
-        EngineHost.LoadScene(scene);
-        Wait(0.1f);
-        return Taxicab.Instance;
-    }
-
-    static void Wait(float seconds)
-    {
-        for (int i = 0; i < Math.Round(seconds / Program.FrameTime); i++)
-        {
-            EngineHost.Frame(Program.FrameTime);
-        }
     }
 
     [Fact]
@@ -238,18 +201,18 @@ public class RideTests
         Vehicle taxi = InRide(diag => diag.Spark = 10f).Vehicle;
         taxi.DoEngineStart(false);
         Wait(1.9f);
-        Assert.Contains("sound: DriverSource Default_StartLongNotOn", log.ToString());
+        Assert.Contains("sound: DriverSource Default_StartLongNotOn", Log.ToString());
         // 0.5 s and 5.5 s for each tenth of spark missing: 5.45 s.
         Wait(3.5f);
         Assert.Equal(VehicleEngineStates.Starting, taxi.CurrentEngineState);
         Wait(0.1f);
         Assert.Equal(VehicleEngineStates.On, taxi.CurrentEngineState);
-        Assert.DoesNotContain("StartSingleOn", log.ToString());
+        Assert.DoesNotContain("StartSingleOn", Log.ToString());
         // The charge of 50 drains by 0.9 a second.
         Wait(55.4f);
-        Assert.DoesNotContain("EngineConkedOut", log.ToString());
+        Assert.DoesNotContain("EngineConkedOut", Log.ToString());
         Wait(0.3f);
-        Assert.Contains("EngineConkedOut", log.ToString());
+        Assert.Contains("EngineConkedOut", Log.ToString());
         Assert.Equal(new Color(1f, 0.5f, 0f), NotifMessage.Instance._messageText.color);
     }
 
@@ -283,7 +246,7 @@ public class RideTests
         cab.transform.position = other.transform.position;
         Wait(0.1f);
         // Each collision takes fixed amounts; a collider switched by the new model meets the car again.
-        int n = log.ToString().Split('\n').Count(line => line == "Accident");
+        int n = Log.ToString().Split('\n').Count(line => line == "Accident");
         TechDiagnosisParams diag = cab.Vehicle.TechDiagParams;
         Assert.Equal(new[] { 70f - 7f * n, 100f - 0.6f * n, 100f - 1.14f * n, 100f - 1.8f * n, 100f - 3f * n },
             new[] { diag.Body, diag.Tire, diag.Engine, diag.Spark, diag.Lent }.Select(f => (float)Math.Round(f, 2)));

@@ -1,23 +1,13 @@
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Host;
 
 /// <summary>The store (scene 4) and the coin shop, played from the menu as a player would.</summary>
 public class StoreTests
 {
     // From the menu into the store, and the two social packs' 1000 coins from the coin shop.
     static readonly string[] Store = { "click _storeButton", "wait 1" };
-    static readonly string[] Coins = { "click _moneyButton", "click Instageram/_buyButton", "click Telegram/_buyButton", "click ShopPanel/_closeButton" };
-
-    static string Play(Host host, params string[][] parts)
-    {
-        return host.Boot(parts.SelectMany(p => p).ToArray());
-    }
-
-    static string[] Do(params string[] commands)
-    {
-        return commands;
-    }
 
     [Fact]
     public void TabsSwitchPanelsAndTheBackTabLeavesWithTheCassetteFading()

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 /// <summary>Traffic rules, police, traffic and road items in a ride (issue 5).</summary>
 public class TrafficTests
@@ -18,12 +19,6 @@ public class TrafficTests
         return new Host().Boot("send MainMenu EnvironmentButton_Click 0\nwait 1\n" + script.Replace("~", "send Hud ButtonEventFunc "));
     }
 
-    static string[] Shown(string output)
-    {
-        return output.Split('\n').Where(line => !line.StartsWith(">") && line.Contains(" = "))
-            .Select(line => line.Substring(line.IndexOf(" = ") + 3)).ToArray();
-    }
-
     static float F(string value)
     {
         return float.Parse(value.Trim('(', ')').Split(',')[0], CultureInfo.InvariantCulture);
@@ -32,14 +27,6 @@ public class TrafficTests
     static int Count(string output, string line)
     {
         return output.Split('\n').Count(l => l == line);
-    }
-
-    static void InOrder(string output, params string[] lines)
-    {
-        for (int i = 1; i < lines.Length; i++)
-        {
-            Assert.InRange(output.IndexOf(lines[i - 1]), 0, output.IndexOf(lines[i]));
-        }
     }
 
     [Fact]
@@ -138,27 +125,6 @@ public class TrafficTests
         Assert.Contains("no active object Road/Pickups/Coin2", output);
     }
 
-    static StringWriter log;
-
-    /// <summary>In this process: boots a new phone to the menu and loads a ride.</summary>
-    static Taxicab InRide()
-    {
-        EngineHost.Reset();
-        log = new StringWriter();
-        Program.Run(new StringReader("wait 3"), log, Path.Combine(Path.GetTempPath(), "taxi-traffic-" + Path.GetRandomFileName()));
-        EngineHost.LoadScene(3);
-        Wait(0.1f);
-        return Taxicab.Instance;
-    }
-
-    static void Wait(float seconds)
-    {
-        for (int i = 0; i < Math.Round(seconds / Program.FrameTime); i++)
-        {
-            EngineHost.Frame(Program.FrameTime);
-        }
-    }
-
     static void Move(Component obj, float x, int lane)
     {
         obj.transform.position = new Vector3(x, Road.Lane(lane), 0f);
@@ -193,7 +159,7 @@ public class TrafficTests
         Move(cab, 402f, 4);
         Wait(0.1f);
         Assert.Equal(4, cab.Heart);
-        Assert.Equal(1, Count(log.ToString(), "RedLightCross"));
+        Assert.Equal(1, Count(Log.ToString(), "RedLightCross"));
 
         QuestManager.Instance.InvitedsList.Clear();
         QuestManager.Instance.InvitedsList.Add(new Quest(QuestTypes._1_bar_poshte_cheraq_qrmez_tavaqof_kon));
@@ -202,7 +168,7 @@ public class TrafficTests
         Wait(8f);
         cab.SendMessage("OnStoppedDone", false);
         Assert.Equal(1f, QuestManager.Instance.InvitedsList[0].Progress);
-        Assert.Equal(1, Count(log.ToString(), "sound: DriverSource Default_RedLightBehind"));
+        Assert.Equal(1, Count(Log.ToString(), "sound: DriverSource Default_RedLightBehind"));
     }
 
     [Fact]
@@ -304,7 +270,7 @@ public class TrafficTests
                 // Kept at the chase's distance: the order every 3 s.
                 taxi.ForceSpeed(police.GetComponent<Vehicle>().CurrentSpeed);
                 Wait(6.5f);
-                Assert.Equal(3, Count(log.ToString(), "sound: EffectSource Police"));
+                Assert.Equal(3, Count(Log.ToString(), "sound: EffectSource Police"));
                 taxi.ForceSpeed(0f);
                 Move(cab, police.transform.position.x + 8.5f, 4);
                 Wait(0.1f);

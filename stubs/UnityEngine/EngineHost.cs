@@ -178,11 +178,6 @@ namespace UnityEngine
             Input.Swipe(dy);
         }
 
-        public static void Click(Vector3 screenPos)
-        {
-            Input.Click(screenPos);
-        }
-
         // Forgets everything, without callbacks, as a fresh boot would.
         public static void Reset()
         {

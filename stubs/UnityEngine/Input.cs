@@ -1,4 +1,4 @@
-// Stand-in for the game engine's Input, Touch and KeyCode (UnityEngine): keys, mouse and touches fed by the host.
+// Stand-in for the game engine's Input, Touch and KeyCode (UnityEngine): keys and touches fed by the host.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,9 +11,6 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<KeyCode, bool>> queued = new List<KeyValuePair<KeyCode, bool>>();
         private static readonly List<Touch> touchQueue = new List<Touch>();
         private static readonly List<Touch> touches = new List<Touch>();
-        private static int clickFrames;
-
-        public static Vector3 mousePosition { get; private set; }
 
         public static bool GetKey(KeyCode key)
         {
@@ -30,10 +27,10 @@ namespace UnityEngine
             return up.Contains(key);
         }
 
-        // Only the left button (0) is ever pressed, for one frame.
+        // A phone has no mouse: its button is never pressed.
         public static bool GetMouseButtonDown(int button)
         {
-            return button == 0 && clickFrames == 1;
+            return false;
         }
 
         public static int touchCount
@@ -66,12 +63,6 @@ namespace UnityEngine
             touchQueue.Add(new Touch { phase = TouchPhase.Ended, position = end });
         }
 
-        internal static void Click(Vector3 screenPos)
-        {
-            mousePosition = screenPos;
-            clickFrames = 2;
-        }
-
         // A key pressed and released between two frames is still down in one frame and up in the next.
         internal static void BeginFrame()
         {
@@ -98,10 +89,6 @@ namespace UnityEngine
                 touches.Add(touchQueue[0]);
                 touchQueue.RemoveAt(0);
             }
-            if (clickFrames > 0)
-            {
-                clickFrames--;
-            }
         }
 
         internal static void EndFrame()
@@ -118,8 +105,6 @@ namespace UnityEngine
             queued.Clear();
             touchQueue.Clear();
             touches.Clear();
-            clickFrames = 0;
-            mousePosition = Vector3.zero;
         }
     }
 

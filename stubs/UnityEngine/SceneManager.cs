@@ -12,5 +12,15 @@ namespace UnityEngine.SceneManagement
         {
             EngineHost.RequestScene(sceneName);
         }
+
+        public static Scene GetActiveScene()
+        {
+            return new Scene { name = EngineHost.CurrentSceneName };
+        }
+    }
+
+    public struct Scene
+    {
+        public string name;
     }
 }
