@@ -54,8 +54,8 @@ public class TextLineBreakeCorrector : MonoBehaviour {
                     reverseLines.Add(remainingText.Trim());
                     break;
                 }
-                reverseLines.Add(remainingText.Substring(0, splitIndex).Trim());
-                remainingText = remainingText.Substring(splitIndex).Trim();
+                reverseLines.Add(remainingText.Substring(splitIndex).Trim());
+                remainingText = remainingText.Substring(0, splitIndex).Trim();
             }
 
             // Pieces were collected last-first, so they are appended in reverse to restore reading

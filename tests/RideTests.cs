@@ -120,8 +120,8 @@ public class RideTests
             "show Road/LevelTheme/Suburb/Decor/SuburbDecor1 Transform position", "show Road/LevelTheme/Suburb/Decor/SuburbDecor2 Transform position",
             "key D", "wait 3", "show Road/LevelTheme/Suburb/Decor DecorGenerator enabled");
         Assert.Contains("no active object Road/LevelTheme/City", output);
-        // Rewrapped by the game's corrector, which puts the last piece first.
-        Assert.Contains("Text.text = here on\nNo stopping from\n\n", output);
+        // Rewrapped by the game's corrector in reading order, no line longer than 12.
+        Assert.Contains("Text.text = No stopping\nfrom\nhere on\n\n", output);
         string[] v = Shown(output).Skip(1).ToArray();
         Assert.Equal(new[] { "3", "True" }, v.Take(2));
         float taxi = F(v[2].Trim('(').Split(',')[0]);
