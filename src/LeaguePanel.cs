@@ -94,9 +94,8 @@ public class LeaguePanel : MonoBehaviour
     void OnEnable(){
         _closed = false;
         SytaVel.LeagueSystem.UserName = Chauffeur.Instance.ChauffeurName;
-        _fetchDataMessage.SetActive (true);
-        // Early return keeps the fetch message active, since nothing else turns it off on this
-        // path.
+        // A reopened panel keeps the page it built, so only a first opening shows the fetch
+        // message.
         if (_showedOnce)
         {
             var baloon = this.transform.FindChild("AnimObject") as RectTransform;
@@ -108,6 +107,7 @@ public class LeaguePanel : MonoBehaviour
         }
 
 
+        _fetchDataMessage.SetActive (true);
         _registerPageObj.SetActive (false);
         _rankPageObj.SetActive (false);
         _finishedPageObj.SetActive (false);
@@ -122,8 +122,7 @@ public class LeaguePanel : MonoBehaviour
         _contineButton.onClick.AddListener (ClosePanel);
         _claimButton.onClick.AddListener(ClaimReward);
 
-        // Exceptions thrown while starting initialization are only logged; the panel stays on the
-        // fetch message.
+        // Exceptions thrown while starting initialization are logged and show the fail message.
         try {
             if (_leagueSystemInitialized)
 			        _Initialized ();
@@ -139,6 +138,8 @@ public class LeaguePanel : MonoBehaviour
 			    });
 		} catch (System.Exception e) {
 			Debug.Log (e.Message);
+			_failMessage.SetActive(true);
+			_fetchDataMessage.SetActive(false);
 		}
         // Filled straight after Initialize is requested, so these fields show whatever
         // LeagueSystem.Instance holds before the callback runs.
@@ -168,15 +169,14 @@ public class LeaguePanel : MonoBehaviour
         _showedOnce = true;
 
         SytaVel.LeagueSystem.Instance.CurrentLeague.GetTimeToEndLeague (_TimeFetched);
-        // Subscribed on every successful initialization, with no matching unsubscribe in this
-        // class.
+        // Unsubscribed in OnDestroy, so a panel of an unloaded scene is not called.
         SytaVel.LeagueSystem.OnPlayerWinInLeague += SytaVel_LeagueSystem_OnPlayerWinInLeague;
 
         var partic=SytaVel.LeagueSystem.IsParticipating;
         var prevPartic=SytaVel.LeagueSystem.WasParticipatingInLastLeague;
 
-        // If neither participating nor running, no page is switched on and the fetch message stays
-        // shown.
+        // If neither participating nor running, the last league's table is asked for; without
+        // one, no page is switched on and the fetch message stays shown.
         if (partic)
         {
             _registerPageObj.SetActive (false);
@@ -187,7 +187,8 @@ public class LeaguePanel : MonoBehaviour
             _fetchDataMessage.SetActive (false);
             _registerPageObj.SetActive (true);
             _rankPageObj.SetActive (false);
-        }
+        } else
+            GetLastLeagueTable ();
     }
 
     void SytaVel_LeagueSystem_OnPlayerWinInLeague (SytaVel.LeagueState state, int rank)
@@ -311,6 +312,7 @@ public class LeaguePanel : MonoBehaviour
     }
 
     void OnDestroy(){
+        SytaVel.LeagueSystem.OnPlayerWinInLeague -= SytaVel_LeagueSystem_OnPlayerWinInLeague;
     }
 
 }

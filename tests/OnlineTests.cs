@@ -14,7 +14,7 @@ using static Host;
 public class OnlineTests
 {
     const string Open = "send MainMenu ShowLeaguePanel";
-    const string LeagueDay = "2025-01-08T00:00:00Z"; // cycle 1291 (week index 1), two days in
+    const string LeagueDay = "2025-01-12T00:00:00Z"; // cycle 1306 (week index 1), its second day
     const string Row = "show _rankPageContent/_rankElementObj(Clone)/";
 
     [Fact]
@@ -38,7 +38,7 @@ public class OnlineTests
     public void ServerTimeIsTheServersClockShiftedByTheFixedOffset()
     {
         Host host = Clock(new Host(), LeagueDay);
-        Assert.Matches(@"serverTime = 01/08/2025 03:30:0\d", host.Boot(Open, "wait 1", "show Managers TimeService serverTime"));
+        Assert.Matches(@"serverTime = 01/12/2025 03:30:0\d", host.Boot(Open, "wait 1", "show Managers TimeService serverTime"));
     }
 
     [Fact]
@@ -46,11 +46,13 @@ public class OnlineTests
     {
         Host host = Clock(new Host(), LeagueDay);
         string register = host.Boot(Open, "wait 1", "show _daysText Text text", "show _groupSizeText Text text",
-            "show _priceText Text text", "show _rewardText Text text", "click _registerButton", "wait 1", Open, "send LeaguePanel SubmitScore 1234", "wait 1");
+            "show _priceText Text text", "show _rewardText Text text", "click _registerButton", "wait 1", Open,
+            "show _fetchDataMessage GameObject activeSelf", "send LeaguePanel SubmitScore 1234", "wait 1");
         Assert.Contains("_daysText Text.text = 6", register);
         Assert.Contains("_groupSizeText Text.text = 5", register);
         Assert.Contains("_priceText Text.text = 5,000", register);
         Assert.Contains("_rewardText Text.text = 50,000", register);
+        Assert.Contains("no active object _fetchDataMessage", register); // reopened on its page
 
         string ranked = host.Boot(Open, "wait 1", Row + "_rankText Text text", Row + "_scoreText Text text",
             Row + "_myselfBadge GameObject activeSelf", "show _remainingTimeTex/day Text text", "show _remainingTimeTex/hour Text text");
@@ -60,14 +62,14 @@ public class OnlineTests
         Assert.Contains("day Text.text = 4", ranked);
         Assert.Contains("hour Text.text = 20", ranked);
 
-        Clock(host, "2025-01-13T12:00:00Z"); // the waiting day of cycle 1291
+        Clock(host, "2025-01-17T12:00:00Z"); // the waiting day of cycle 1306
         string ended = host.Boot(Open, "wait 1", "show _winObj GameObject activeSelf", "show _remainingTimeNextTex Text text",
             "click _claimButton", "wait 1", "show Managers Chauffeur Money");
         Assert.Contains("_winObj GameObject.activeSelf = True", ended);
         Assert.Matches(@"_remainingTimeNextTex Text.text = 8 : (30|29)", ended);
         Assert.Contains("Chauffeur.Money = 50000", ended);
         string server = File.ReadAllText(Path.Combine(host.Data, "playfab-accounts.json"));
-        Assert.Contains("\"LastAwardTakedWeek\":1291", server);
+        Assert.Contains("\"LastAwardTakedWeek\":1306", server);
         Assert.Contains("\"Trophy\":1", server);
 
         // Awarded once; the ended league's table stays, without a countdown.
@@ -97,13 +99,14 @@ public class OnlineTests
     {
         EngineHost.Reset();
         LeagueSystem league = new GameObject("League").AddComponent<LeagueSystem>();
-        league.SetDateTime(new DateTime(2025, 1, 8, 3, 30, 0));
+        league.SetDateTime(new DateTime(2025, 1, 12, 3, 30, 0));
         Assert.Equal("MatchInfo2", league.GetCurrentMathInfoName());
         Assert.Equal("MatchScore2", league.GetCurrentScoreWeekName());
         Assert.Equal("MatchInfo1", league.GetLastMathInfoName());
-        Assert.Equal(1291, league.GetNumberOfWeek(league.GetCurrentDateTime()));
+        Assert.Equal(1306, league.GetNumberOfWeek(league.GetCurrentDateTime()));
+        Assert.Equal(86400, league.GetCurrentTimeInSecond(new DateTime(2025, 2, 1)) - league.GetCurrentTimeInSecond(new DateTime(2025, 1, 31)));
 
-        DateTime end = new DateTime(2025, 1, 13);
+        DateTime end = new DateTime(2025, 1, 17);
         Assert.True(league.IsLeagueDays(end));
         Assert.False(league.IsLeagueDays(end.AddSeconds(1)));
         Assert.Equal(1, league.GetCurrentWeek(end.AddSeconds(1)));
@@ -117,13 +120,7 @@ public class OnlineTests
     public void RegisteringJoinsTheGroupOfFiveByRegistrationOrderRankedByScore()
     {
         // Seven players registered before this one: it is eighth, so its group is places 5 to 9.
-        string folder = Folder(LeagueDay);
-        File.WriteAllText(Path.Combine(folder, "playfab-accounts.json"), JsonSerializer.Serialize(Enumerable.Range(0, 7).Select(i => new
-        {
-            PlayFabId = "P" + i, CustomId = "P" + i, DisplayName = "P" + i, Data = new Dictionary<string, string>(),
-            Statistics = new Dictionary<string, int> { ["MatchInfo2"] = 2000000000 - i, ["MatchScore2"] = 250 + (i - 5) * 50 }
-        })));
-        StringWriter log = SignedIn(folder);
+        StringWriter log = SignedIn(Registered(Enumerable.Range(0, 7).Select(i => 2000000000 - i).ToArray()));
         bool ready = false;
         LeagueSystem.Initialize(() => ready = true, User.CurrentUser.PlayfabID);
         Wait(1);
@@ -160,6 +157,77 @@ public class OnlineTests
     }
 
     [Fact]
+    public void AGroupOfThreeIsTheThreePlacesFromItsFirstAndEachRankingRequestIsAnswered()
+    {
+        // Seven registered before this player and two after it: eighth of ten, its group is places 6 to 8.
+        SignedIn(Registered(Enumerable.Range(0, 7).Select(i => 2000000000 - i).Concat(new[] { 2, 1 }).ToArray()));
+        LeagueSystem.Instance.GroupMaxSize = 3;
+        LeagueSystem.Initialize(null, User.CurrentUser.PlayfabID);
+        Wait(1);
+        LeagueSystem.SubmitScore(280);
+        Wait(1);
+        List<LeagueSystem.LeaguePlayer> table = null;
+        LeagueSystem.GetRankingTable(players => table = players);
+        Wait(1);
+        Assert.Equal(new[] { "P7", "P6", User.CurrentUser.PlayfabID }, table.Select(p => p.PlayFabId));
+
+        // A ranking asked for when the league has checked its players, while its own ranking is on the way.
+        League league = LeagueSystem.Instance.CurrentLeague;
+        table = null;
+        league.Init(LeagueState.Current, 3, null, null, 0, () => league.GetRanking(players => table = players));
+        Wait(1);
+        Assert.Equal(3, table.Count);
+    }
+
+    [Fact]
+    public void LeagueInitAnswersWhenStartedBeforeItsStartOnAnotherSignInAndWhenTheTimeFails()
+    {
+        SignedIn(Folder(LeagueDay));
+        bool ready = false, failed = false;
+        new GameObject("League").AddComponent<LeagueSystem>();
+        LeagueSystem.Initialize(() => ready = true, User.CurrentUser.PlayfabID);
+        Wait(1);
+        Assert.True(ready);
+
+        // Another device: the league logs in itself, with the server time already known.
+        EngineHost.DataFolder = Folder(LeagueDay);
+        ready = false;
+        LeagueSystem.Initialize(() => ready = true);
+        Wait(1);
+        Assert.True(ready && LeagueSystem.IsLeagueRunning);
+
+        new GameObject("League").AddComponent<LeagueSystem>();
+        LeagueSystem.Initialize(null, "", () => failed = true);
+        EngineHost.DataFolder = Folder(LeagueDay); // the session is gone before the time is asked
+        Wait(1);
+        Assert.True(failed);
+    }
+
+    [Fact]
+    public void TheLeaguesEndReachesTheOpenPanelAfterAnEarlierOneWasUnloaded()
+    {
+        SignedIn(Folder(LeagueDay));
+        LeagueSystem.Initialize(null, User.CurrentUser.PlayfabID);
+        Wait(1);
+        Transform canvas = Kit.Canvas("Canvas").transform;
+        GameObject first = Online.League(canvas);
+        first.GetComponent<LeaguePanel>().ShowPanel();
+        Wait(1);
+        LeagueSystem.SubmitScore(100);
+        Wait(1);
+        UnityEngine.Object.Destroy(first);
+        Wait(0.1f);
+
+        TimeService time = User.CurrentUser.GetComponent<TimeService>();
+        FieldInfo serverTime = typeof(TimeService).GetField("serverTime", BindingFlags.NonPublic | BindingFlags.Instance);
+        serverTime.SetValue(time, ((DateTime)serverTime.GetValue(time)).AddDays(5.5)); // the waiting day
+        LeaguePanel second = Online.League(canvas).GetComponent<LeaguePanel>();
+        second.ShowPanel();
+        Wait(1);
+        Assert.True(second._winObj.activeInHierarchy);
+    }
+
+    [Fact]
     public void UserDataComesInPairsAndFailedCallsRetryUpToMaxTryCount()
     {
         StringWriter log = SignedIn(Folder(null));
@@ -191,7 +259,7 @@ public class OnlineTests
         time.GetTime(d => got = d);
         Assert.Equal(default, got); // asked the server: it answers on a later frame
         Wait(1);
-        Assert.Equal(new DateTime(2025, 1, 8, 3, 30, 0), got, TimeSpan.FromSeconds(5));
+        Assert.Equal(new DateTime(2025, 1, 12, 3, 30, 0), got, TimeSpan.FromSeconds(5));
 
         DateTime first = got;
         time.GetTime(d => got = d);
@@ -234,6 +302,18 @@ public class OnlineTests
         {
             File.WriteAllText(Path.Combine(folder, "playfab-clock.txt"), clock);
         }
+        return folder;
+    }
+
+    /// <summary>A data folder on a league day whose server holds players P0, P1, ... registered with these values.</summary>
+    static string Registered(params int[] infos)
+    {
+        string folder = Folder(LeagueDay);
+        File.WriteAllText(Path.Combine(folder, "playfab-accounts.json"), JsonSerializer.Serialize(infos.Select((info, i) => new
+        {
+            PlayFabId = "P" + i, CustomId = "P" + i, DisplayName = "P" + i, Data = new Dictionary<string, string>(),
+            Statistics = new Dictionary<string, int> { ["MatchInfo2"] = info, ["MatchScore2"] = 250 + (i - 5) * 50 }
+        })));
         return folder;
     }
 

@@ -34,7 +34,6 @@ namespace SytaVel
 		private bool isAvailbe = false;
 
 		//Action
-		private Action<List<LeagueSystem.LeaguePlayer>> rankingLoadLeage;
 		private Action<FuncErrorState> errorLoadLeage;
 		//Action END
 
@@ -241,7 +240,6 @@ namespace SytaVel
 			}
 							
 			LeagueSystem.Instance.MyTimeService.GetTime (delegate(DateTime timeResult) {
-				rankingLoadLeage = onTableLoaded;
 				// We need check if player is playing in current week or not.
 				GetLeaderboardAroundPlayerRequest request = new GetLeaderboardAroundPlayerRequest {
 					StatisticName = myMatchInfoName (timeResult),
@@ -274,7 +272,7 @@ namespace SytaVel
 
 
 					//get first place
-					int firstPlace = (Mathf.RoundToInt (localdata.Position / GroupMaxSize)) * 5;
+					int firstPlace = (Mathf.RoundToInt (localdata.Position / GroupMaxSize)) * GroupMaxSize;
 
 					GetLeaderboardRequest gamificationR = new GetLeaderboardRequest {
 						StatisticName = myMatchInfoName (timeResult),
@@ -296,13 +294,13 @@ namespace SytaVel
 							}
 
 
-							for (int i = localFirstPlaceReplace; i < localFirstPlaceReplace + 5; i++) {
+							for (int i = localFirstPlaceReplace; i < localFirstPlaceReplace + GroupMaxSize; i++) {
 								if (i < result2.Leaderboard.Count) {
 									PlayerList.Add (result2.Leaderboard [i]);
 								}
 							}
 
-							GetPlayersScore (timeResult);
+							GetPlayersScore (timeResult, onTableLoaded);
 						
 						},
 						(PlayFabError error) => {
@@ -322,7 +320,7 @@ namespace SytaVel
 
 
 		//call this script when local player have been rank change
-		void GetPlayersScore (DateTime dateTime)
+		void GetPlayersScore (DateTime dateTime, Action<List<LeagueSystem.LeaguePlayer>> rankingLoadLeage)
 		{
 			//....Change this function please change code on server too.
 			//call server for get Player score of current week.
@@ -512,7 +510,8 @@ namespace SytaVel
 			PlayFabClientAPI.UpdatePlayerStatistics (statreq, 
 				(UpdatePlayerStatisticsResult result) => {
 					player.LastAwardWeek = NumberOfWeek;
-					OnPlayerWin (player.Rank + 1);
+					if (OnPlayerWin != null)
+						OnPlayerWin (player.Rank + 1);
 				},
 				(PlayFabError error) => {
 
@@ -578,6 +577,7 @@ namespace SytaVel
 				tryToSubmitScoreCount++;
 				SubmitScore (score, OnSubmit);
 			} else {
+				tryToSubmitScoreCount = 0;
 				LeagueSystem.FailedToConnectToServer (errorMessage);
 			}
 		}

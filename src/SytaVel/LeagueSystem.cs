@@ -10,7 +10,7 @@ using UnityEngine.UI;
 namespace SytaVel
 {
     /// <summary>
-    /// TimeService is fetched in Start and used by GetCurrentDate, so this component has to sit on
+    /// TimeService is fetched in Awake and used by GetCurrentDate, so this component has to sit on
     /// the same object.
     /// </summary>
     [RequireComponent(typeof(TimeService))]
@@ -324,7 +324,6 @@ namespace SytaVel
         void Start()
         {
             DontDestroyOnLoad(gameObject);
-            MyTimeService = GetComponent<TimeService>();
         }
         /// <summary>
         /// Awake runs before any Start, so Instance is set before other scripts' Start methods can
@@ -334,6 +333,7 @@ namespace SytaVel
         {
             _refrence = this;
             DontDestroyOnLoad(gameObject);
+            MyTimeService = GetComponent<TimeService>();
         }
 
         private void Init(Action OnInit, string playFabId = "")
@@ -354,13 +354,13 @@ namespace SytaVel
                 {
                     PlayFabId = r.PlayFabId;
 
+                    // IsOnline is set before InitLeagues starts, not when it finishes: with the
+                    // server time cached, InitLeagues builds the leagues at once.
+                    LeagueSystem.Instance.IsOnline = true;
                     InitLeagues(() =>
                     {
                         OnInit();
                     });
-                    // IsOnline is set right after InitLeagues starts, not when it finishes,
-                    // because InitLeagues only waits for the server time asynchronously.
-                    LeagueSystem.Instance.IsOnline = true;
                 }, OnLoginFailure);
 
             }
@@ -368,11 +368,11 @@ namespace SytaVel
             {
                 PlayFabId = playFabId;
 
+                LeagueSystem.Instance.IsOnline = true;
                 InitLeagues(() =>
                 {
                     OnInit();
                 });
-                LeagueSystem.Instance.IsOnline = true;
             }
         }
         private void OnLoginFailure(PlayFabError error)
@@ -401,9 +401,8 @@ namespace SytaVel
 
             System.Action<DateTime> _function = (DateTime d) =>
                 {
-                    // The week index comes from the server date d. The storage names, though, come
-                    // from GetCurrentDateTime, which is the local or fake clock.
-                    CurrentLeague.Init(LeagueState.Current, GroupMaxSize, GetCurrentMathInfoName(), GetCurrentScoreWeekName(), GetCurrentWeek(d), () =>
+                    // The storage names and the week index all come from the server date d.
+                    CurrentLeague.Init(LeagueState.Current, GroupMaxSize, GetCurrentMathInfoName(d), GetCurrentScoreWeekName(d), GetCurrentWeek(d), () =>
                     {
                         currentReady = true;
 
@@ -412,7 +411,7 @@ namespace SytaVel
                             Suc();
                         }
                     });
-                    LastLeague.Init(LeagueState.Last, GroupMaxSize, GetLastMathInfoName(), GetLastScoreWeekName(), GetLastWeekInt(), () =>
+                    LastLeague.Init(LeagueState.Last, GroupMaxSize, GetLastMathInfoName(d), GetLastScoreWeekName(d), GetLastWeekInt(d), () =>
                     {
                         lastReady = true;
 
@@ -428,10 +427,14 @@ namespace SytaVel
             System.Action<string> failedBecause = delegate(string error)
             {
                 Debug.Log("Cant " + error);
+                if (_OnFailedAction != null)
+                {
+                    _OnFailedAction();
+                }
             };
 
-            // If the time fetch fails, only a log line is written. Neither league is initialised,
-            // and Suc is never called.
+            // If the time fetch fails, neither league is initialised, Suc is never called and the
+            // failure callback runs.
             GetCurrentDate(_function, failedBecause);
         }
 
@@ -663,9 +666,7 @@ namespace SytaVel
             second += t.Second;
             second += t.Minute * 60;
             second += t.Hour * (60 * 60);
-            second += t.Day * (24 * 60 * 60);
-            second += t.Month * (30 * 24 * 60 * 60);
-            second += (t.Year - 2000) * (30 * 12 * 24 * 60 * 60);
+            second += (t.Date - new DateTime(2000, 1, 1)).Days * (24 * 60 * 60);
 
             return second;
         }
@@ -704,7 +705,7 @@ namespace SytaVel
             return num;
         }
         /// <summary>
-        /// The result is in the same 30-day-month seconds as GetCurrentTimeInSecond. Days beyond
+        /// The result is in the same seconds as GetCurrentTimeInSecond. Days beyond
         /// about 24,855 exceed int.
         /// </summary>
         public int GetSecondOfDay(int day)
@@ -745,8 +746,7 @@ namespace SytaVel
         public int GetCurrentDay3(DateTime w)
         {
             int week = 0;
-            // This uses whole-day numbers on the same 360-day calendar, so the 0 to 2 index does
-            // not line up with real calendar days.
+            // This uses the whole-day numbers of GetCurrentTimeInSecond, real days since 2000/1/1.
             int day = GetCurrentTimeInSecond(w) / 60 / 60 / 24;
 
             week = day % 3;

@@ -32,10 +32,17 @@ namespace SytaVel
             PlayFabClientAPI.ExecuteCloudScript(request, result =>
             {
                 // This expects the cloud script to return an object with "messageValue" holding
-                // Unix milliseconds. A different shape throws inside this callback.
+                // Unix milliseconds. A result without it goes to onError.
                 var jsonResult = (PlayFab.Json.JsonObject)result.FunctionResult;
-                object messageValue;
-                jsonResult.TryGetValue("messageValue", out messageValue);
+                object messageValue = null;
+                if (jsonResult == null || !jsonResult.TryGetValue("messageValue", out messageValue) || messageValue == null)
+                {
+                    if (onError != null)
+                    {
+                        onError("getUTC returned no messageValue");
+                    }
+                    return;
+                }
                 var utcMillis = PlayFab.Json.JsonWrapper.DeserializeObject<double>(messageValue.ToString());
                 // Unix epoch plus milliseconds, shifted by the fixed offset below before it is
                 // handed on.
