@@ -18,6 +18,7 @@ public static class StoreScene
         // Cars: one element a brand, in brand order; the starter brand is the one sold for real
         // money, so that the other can be bought with coins, second hand and on offer.
         StoreCarPanel cars = Scroll<StoreCarPanel>("CarPanel", panels, null);
+        cars._brandNewToggle.isOn = true;
         GameObject carPaper = Kit.Make("Paper", cars.transform, typeof(TechDiagnosisPaper));
         foreach (TaxiBrands brand in Enum.GetValues(typeof(TaxiBrands)))
         {

@@ -10,7 +10,7 @@ public class DecorGenerator : MonoBehaviour
     public float FisrtDecorOffset = 20f;
 
     private float _decorDistance;
-    private float _decorLastPosX;
+    private float _decorLastPosX = float.MinValue;
     private int _lastDecorPutIndex = -1;
     #endregion
 

@@ -60,8 +60,15 @@ public class FamePanel : MonoBehaviour {
 		_fameText.text = curFame;
 		Chauffeur.Instance.Fame = curFame;
 		
-		// Indexing curFame+1 assumes the highest rank is never current; reaching the last entry
-		// would go out of range.
+		// The highest rank has no next one: the bar stays full and the run's xp is kept at once.
+		if (_nextFameIndex >= FameFormatsList.Count) {
+			_fameSlider.value = 1f;
+			if (!IsFromMainMenu) {
+				Chauffeur.Instance.Experience = tempXp;
+				_exitButton.gameObject.SetActive (true);
+			}
+			return;
+		}
 		FameFormat nextFameFormat = FameFormatsList [_nextFameIndex];
 		int prevFameXp = FameFormatsList [_curFameIndex].needXp;
 

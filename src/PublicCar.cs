@@ -125,7 +125,8 @@ public class PublicCar : MonoBehaviour {
 			return;
 		}
 		
-		if (_aiState != AIStates.Go) {
+		// Only a brake this check applied is released; a red-light stop or a gas push stays.
+		if (_aiState == AIStates.Brake) {
 			_vehicle.PressBrakePedal(false);
 			_aiState = AIStates.Go;
 		}
@@ -149,7 +150,6 @@ public class PublicCar : MonoBehaviour {
 	
 	private void SetAllowMovement () {
 		_vehicle.AllowMovementSign --;
-		_vehicle = null;
 	}
 	
 	public enum AIStates {

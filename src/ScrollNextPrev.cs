@@ -86,7 +86,8 @@ public class ScrollNextPrev : MonoBehaviour {
 		}
 
         _scrollbar.numberOfSteps = elemCount;
-        _stepScrollValue = 1f/(elemCount-1);
+        // A single item has no steps and stays at 0.
+        _stepScrollValue = elemCount > 1 ? 1f/(elemCount-1) : 0f;
 
 		int diff = index - _focusedElementIndex;
 		_focusedElementIndex += diff;

@@ -6,14 +6,13 @@ public class StoreCarPanel : MonoBehaviour {
 	public Toggle _brandNewToggle;
 
 	void Start() {
-		// The toggle's value is true for brand new, so passing it as isSecondHand shows the
-		// opposite of the toggle.
-		_brandNewToggle.onValueChanged.AddListener (ShowBrandNewOrSecondHand);
+		// The toggle's value is true for brand new, so its opposite is passed as isSecondHand.
+		_brandNewToggle.onValueChanged.AddListener (isOn => ShowBrandNewOrSecondHand (!isOn));
         if(StorePanels.SpecialOffer_secondHand) {
             StorePanels.SpecialOffer_secondHand = false;
             _brandNewToggle.isOn = false;
         }
-		ShowBrandNewOrSecondHand (false);
+		ShowBrandNewOrSecondHand (!_brandNewToggle.isOn);
 	}
 
 	private void ShowBrandNewOrSecondHand(bool arg) {
@@ -26,7 +25,7 @@ public class StoreCarPanel : MonoBehaviour {
 
 	private void ElementChanged() {
 		// Every scroll resets to the brand-new view, and real-money cars hide the toggle entirely.
-		_brandNewToggle.isOn = false;
+		_brandNewToggle.isOn = true;
 		ShowBrandNewOrSecondHand (false);
 
         bool isRealMoney = GetComponent<ScrollNextPrev>().FocusedElement.GetComponent<StoreCarElement>()._realMoney;

@@ -153,9 +153,9 @@ public class StoreDriverElement : MonoBehaviour {
 
 			child._currentObj.SetActive (isCurrent);
 			if (!isCurrent) {
-                // Sibling buttons use this element's unlock state, not each child's own.
-                child._buyButton.gameObject.SetActive(!_isUnlocked);
-                child._selectButton.gameObject.SetActive(_isUnlocked);
+                // Each sibling's buttons follow its own unlock state.
+                child._buyButton.gameObject.SetActive(!child._isUnlocked);
+                child._selectButton.gameObject.SetActive(child._isUnlocked);
 			} else {
 				child._buyButton.gameObject.SetActive (false);
 				child._selectButton.gameObject.SetActive (false);

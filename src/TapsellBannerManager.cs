@@ -62,6 +62,8 @@ public class TapsellBannerManager : MonoBehaviour
 
     TapsellNativeBannerResult ad;
 
+    TapsellNativeBannerResult shownAd;
+
     bool isAvailable = false;
 
     Action doneMethod;
@@ -121,8 +123,8 @@ public class TapsellBannerManager : MonoBehaviour
 
     {
 
-        // Uses the ad from the last filled request. If no request has filled yet, ad is null.
-        ad.onClicked();
+        // Reports the ad on screen, not the one fetched since. If none was shown, shownAd is null.
+        shownAd.onClicked();
 
         isAvailable = false;
 
@@ -215,6 +217,8 @@ public class TapsellBannerManager : MonoBehaviour
     {
 
         doneMethod = done;
+
+        shownAd = ad;
 
         titleText.text = RTL.GetText(ad.title);
 

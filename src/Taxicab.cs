@@ -391,9 +391,9 @@ public class Taxicab : MonoBehaviour
                     QuestManager.Instance.ProgressQuest(QuestTypes._10_mosafer_be_maqsad_beresun, 1f, false);
                 }
                 
-                // The quests named for the yellow zone advance only on a red drop-off, grade 3.
-                if (viatorGetOffGrade == 3) {
-                    // Red
+                // The quests named for the yellow zone advance on a yellow drop-off, grade 2.
+                if (viatorGetOffGrade == 2) {
+                    // Yellow
                     QuestManager.Instance.ProgressQuest(QuestTypes._2_mosafer_dar_mahdude_zard_piade_kon, 1f, false);
                     QuestManager.Instance.ProgressQuest(QuestTypes._3_mosafer_dar_mahdude_zard_piade_kon, 1f, false);
                 }
@@ -415,11 +415,12 @@ public class Taxicab : MonoBehaviour
             if (_taxicabEvent != null) {
                 _taxicabEvent(!jump ? TaxicabEventTypes.ViatorGetOff : TaxicabEventTypes.ViatorJump, viatorInfo);
             }
+            bool arrived = viatorInfo.arrived == 1;
             viatorInfo.Empty();
             _vehicle.PlayVehicleSound("DoorClose");
-            // The decrement is always scheduled, even when no arrival raised the counter. The
-            // counter can then go below zero, which keeps ViatorIsArriving false.
-            Invoke("Decrease_viatorArrivingCounter", 3f);
+            // Only an arrival raised the counter, so only an arrival schedules its decrement.
+            if (arrived)
+                Invoke("Decrease_viatorArrivingCounter", 3f);
         }
     }
     
@@ -666,15 +667,16 @@ public class Taxicab : MonoBehaviour
         LawBreakTypes lawBreakType = (LawBreakTypes)data[0];
         int fee = data[1];
         ChangeMoney(-fee, true, 0, 0);
-        Heart--;
+        // Hearts stop at zero.
+        if (_heart > 0)
+            Heart--;
         SoundManager.Instance.PlaySound_Driver(SoundManager.DriverSoundTypes.Penalty, 0.3f);
         if (NearPoliceCar != null) {
             NearPoliceCar.GetComponent<PoliceCar>().AgressPolice();
         }
         
         // At zero hearts the cab is forced to stop, and the deceleration coefficient doubles each
-        // time. A violation after the hearts reach zero pushes Heart below zero, so it no longer
-        // equals 0 here.
+        // time.
         if (_heart == 0) {
             _vehicle.MovementPreventDecelerateCoef *= 2f;
             _vehicle.MovementPrevented = true;

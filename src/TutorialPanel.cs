@@ -195,7 +195,9 @@ public class TutorialPanel : MonoBehaviour {
 	IEnumerator HideRedLightObject () {
 		yield return new WaitForSeconds(4.0f);
 
-		_targetStep = TutorialSteps.Finished;
+		// Only a crossing at the red-light step moves the tutorial on.
+		if (_targetStep == TutorialSteps.RedLight)
+			_targetStep = TutorialSteps.Finished;
 		Taxicab.Instance.Vehicle.AllowMovementSign -= 1;
 		_redLightStepObj.SetActive (false);
 
@@ -298,9 +300,7 @@ public class TutorialPanel : MonoBehaviour {
 				taxicab.Vehicle.DoDodge (-1);
 				ShowFinishedStep (_dodgeStepObj, _dodgeStepFinishedObj);
 			}
-			// Several touches in one frame could each match; after the first, _targetStep is
-			// already Brake, but the body still runs again and lowers AllowMovementSign once more
-			// for every extra matching touch.
+			// Several touches in one frame could each match; only the first counts.
 			for (int i = 0; i < Input.touchCount; i++) {
 				Touch touch = Input.GetTouch (i);
 				if (touch.phase == TouchPhase.Moved && touch.deltaPosition.y < -Screen.height * 0.005f) {
@@ -308,6 +308,7 @@ public class TutorialPanel : MonoBehaviour {
 					taxicab.Vehicle.AllowMovementSign -= 1;
 					taxicab.Vehicle.DoDodge (-1);
 					ShowFinishedStep (_dodgeStepObj, _dodgeStepFinishedObj);
+					break;
 				}
 			}
 		}
@@ -397,6 +398,7 @@ public class TutorialPanel : MonoBehaviour {
 					taxicab.Vehicle.AllowMovementSign -= 1;
 					taxicab.Vehicle.DoDodge (1);
 					_dodgeUpStepObj.SetActive (false);
+					break;
 				}
 			}
 		}

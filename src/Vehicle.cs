@@ -192,14 +192,15 @@ public class Vehicle : MonoBehaviour
         }
         set
         {
+            int lastSign = _allowMovementSign;
             _allowMovementSign = value;
 
             // Any value above zero freezes Movement and honking. In the tutorial only the exact
-            // steps to 1 and back to 0 mute and restore the engine. Raising the sign past 1 keeps
-            // the first saved volume.
+            // steps from 0 to 1 and back to 0 mute and restore the engine. Raising the sign past 1
+            // and lowering it back to 1 keeps the first saved volume.
             if (this.IsTutorial)
             {
-                if (_allowMovementSign == 1)
+                if (_allowMovementSign == 1 && lastSign == 0)
                 {
                     _lastEngineSoundVolume = this.EngineSound.volume;
                     this.EngineSound.volume = 0f;
@@ -324,6 +325,7 @@ public class Vehicle : MonoBehaviour
         {
             this.SetAnimParamInt("EngineParam", 1);
             this.SetAnimTrigger("Move");
+            ReinforceSpark();
         }
 
         _initX = _tr.position.x;
@@ -807,7 +809,7 @@ public class Vehicle : MonoBehaviour
         if (sounds.Count > 0)
         {
             // For "Start" sounds the random source is picked once and reused, so a later stop call
-            // reaches the source that was started.
+            // reaches the source that was started; a group with fewer sources wraps the index.
             if (soundObj.name.Contains("Start"))
             {
                 if (this._startSoundIndex == -1)
@@ -815,7 +817,7 @@ public class Vehicle : MonoBehaviour
                     this._startSoundIndex = UnityEngine.Random.Range(0, sounds.Count);
                 }
 
-                AudioSource startSound = sounds[this._startSoundIndex];
+                AudioSource startSound = sounds[this._startSoundIndex % sounds.Count];
 
                 if (!stop)
                 {
@@ -1145,6 +1147,8 @@ public class Vehicle : MonoBehaviour
                 this.SetAnimParamInt("StayParam", 2);
             }
 
+            // A skid line not yet spawned is not spawned after the release.
+            this.CancelInvoke("ShowBrakeEffetcs");
             this.KillBrakeLineEffect();
         }
 

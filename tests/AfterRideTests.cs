@@ -192,5 +192,11 @@ public class AfterRideTests
         Assert.True(reached._famePopup.activeSelf);
         Assert.Equal("Star", reached._famePopup.GetComponent<FamePopup>().newFameText.text);
         Assert.Equal(new object[] { 1200, "Star" }, new object[] { c.Experience, c.Fame });
+
+        // Past the highest step there is no next one: the full bar, the xp kept and the way out.
+        FamePanel top = Open(100000, 100500);
+        Assert.Equal(1f, top._fameSlider.value);
+        Assert.True(top._exitButton.gameObject.activeSelf);
+        Assert.Equal(100500, c.Experience);
     }
 }

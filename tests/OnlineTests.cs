@@ -88,7 +88,8 @@ public class OnlineTests
         Assert.Matches(@"filled for zone banner\s+> click TestSceneButton", output);
         Assert.Contains("titleText Text.text = Sample ad", output);
         Assert.Contains("contentGameObject GameObject.activeSelf = True", output);
-        Assert.Contains("ads: banner clicked", output);
+        // The click is the shown ad's, not the one fetched since.
+        Assert.Matches(@"ads: banner shown (\S+)[\s\S]*ads: banner clicked \1\n", output);
         Assert.Contains("scene: 1 Menu", output);
         Assert.Equal(4, Regex.Matches(output, "filled for zone banner").Count);
         Assert.Matches(@"IsAdAvailable = False\s+> wait 2\s+ads: banner \S+ filled for zone banner\s+> show .*\s+.*IsAdAvailable = True", output);

@@ -159,7 +159,11 @@ public class RideTests
     public void AFareIsTravelTimesBothCoefsWithGreenYellowRedOrNothing()
     {
         Taxicab cab = InRide();
+        QuestManager.Instance.InvitedsList.Clear();
+        Quest yellow = new Quest(QuestTypes._2_mosafer_dar_mahdude_zard_piade_kon);
+        QuestManager.Instance.InvitedsList.Add(yellow);
         int[] paid = new int[5];
+        float[] yellows = new float[5];
         for (int grade = 0; grade < 5; grade++)
         {
             ViatorInfo info = new ViatorInfo(ViatorNames.Man, 0f, 100f, 0, 5f, 2, 1.5f);
@@ -168,9 +172,11 @@ public class RideTests
             int before = cab.Money;
             cab.RemoveViator(info.id, grade == 4);
             paid[grade] = cab.Money - before;
+            yellows[grade] = yellow.Progress;
         }
-        // Grades 0 (not in place), 1 green, 2 yellow, 3 red, and a jump.
+        // Grades 0 (not in place), 1 green, 2 yellow, 3 red, and a jump; only the yellow one counts for the yellow quest.
         Assert.Equal(new[] { 0, 180, 150, 120, 0 }, paid);
+        Assert.Equal(new[] { 0f, 0f, 1f, 1f, 1f }, yellows);
     }
 
     [Fact]

@@ -38,14 +38,14 @@ public class StoreTests
         string output = Play(new Host(), Store, Coins, Do("click CarPanel/_nextCar", "show Camaro/_symbol Image sprite",
             "show Camaro/_buyButton/Price Text text", "show CarPanel/Paper/engineBar Image fillAmount", "click CarPanel/_brandNewToggle",
             "show Camaro/_symbol Image sprite", "show Camaro/_buyButton/Price Text text", "show CarPanel/Paper/engineBar Image fillAmount",
-            "click CarPanel/_brandNewToggle", "click Camaro/_buyButton", "wait 1", "show Managers Chauffeur Money",
+            "show CarPanel/_brandNewToggle Toggle isOn", "click CarPanel/_brandNewToggle", "click Camaro/_buyButton", "wait 1", "show Managers Chauffeur Money",
             "show Managers Chauffeur TaxisList", "show NotifMessage/_messageText Text text", "show GarageTab Toggle isOn"));
         Assert.Contains("Camaro/_symbol Image.sprite = CamaroIntact", output);
         Assert.Contains("Camaro/_buyButton/Price Text.text = 600", output);
         Assert.Contains("CarPanel/Paper/engineBar Image.fillAmount = 1", output);
         Assert.Contains("Camaro/_symbol Image.sprite = CamaroCrashed", output);
         Assert.Contains("Camaro/_buyButton/Price Text.text = 300", output);
-        Assert.Contains("CarPanel/Paper/engineBar Image.fillAmount = 0.25", output);
+        Assert.Contains("CarPanel/Paper/engineBar Image.fillAmount = 0.25\n> show CarPanel/_brandNewToggle Toggle isOn\nCarPanel/_brandNewToggle Toggle.isOn = False", output);
         Assert.Contains("Managers Chauffeur.Money = 400", output);
         Assert.Contains("Managers Chauffeur.TaxisList = [Taxi, Taxi]", output);
         Assert.Contains("NotifMessage/_messageText Text.text = The car is yours", output);
@@ -63,7 +63,8 @@ public class StoreTests
             "show Managers Chauffeur Money", "show RepairShop/_engineButton/Price Text text", "click GarageTab", "wait 1",
             "click GarageElement(Clone)/_selectButton", "show Managers Chauffeur CurrentTaxiIndex", "show NotifMessage/_messageText Text text",
             "click GarageElement(Clone)/_sellButton", "wait 1", "show Managers Chauffeur Money", "show Managers Chauffeur TaxisList",
-            "show GarageElement(Clone)/_nameText Text text", "show GarageElement(Clone)/_currentObj GameObject activeSelf"));
+            "show GarageElement(Clone)/_nameText Text text", "show GarageElement(Clone)/_currentObj GameObject activeSelf",
+            "show GaragePanel/_scrollbar Scrollbar value"));
         Assert.Contains("GarageElement(Clone)/_nameText Text.text = Classic", output);
         Assert.Contains("GarageElement(Clone)/_symbolImage Image.sprite = ClassicIntact", output);
         Assert.Contains("GaragePanel ScrollNextPrev.FocusedElementIndex = 1", output);
@@ -78,6 +79,7 @@ public class StoreTests
         Assert.Contains("Managers Chauffeur.Money = 702", output);
         Assert.Contains("Managers Chauffeur.TaxisList = [Taxi]", output);
         Assert.Contains("GarageElement(Clone)/_currentObj GameObject.activeSelf = True", output);
+        Assert.Contains("GaragePanel/_scrollbar Scrollbar.value = 0", output); // one taxi left
     }
 
     [Fact]

@@ -217,8 +217,10 @@ public class TrafficTests
         // Twice the prevented movement's 2 x 2 a second.
         Assert.InRange(taxi.CurrentSpeed, speed - 4.2f, speed - 3.8f);
         Assert.True(cab.Heart == 0 && taxi.MovementPrevented && !cab.IsGameOver);
+        // One more before it stops: no heart is left to take, and the stop still ends the ride.
+        taxi.BrokeTheLaw(10, LawBreakTypes.HonkViolation);
         Wait(1f);
-        Assert.True(cab.IsGameOver);
+        Assert.True(cab.Heart == 0 && cab.IsGameOver);
     }
 
     [Fact]
@@ -293,6 +295,8 @@ public class TrafficTests
     {
         Taxicab cab = InRide();
         Vehicle first = GameObject.Find("PublicCar2").GetComponent<Vehicle>(), second = GameObject.Find("PublicCar1").GetComponent<Vehicle>();
+        GameObject police = GameObject.Find("PoliceCar");
+        police.SetActive(false);
         Move(cab, 600f, 3);
         Move(first, 595.5f, 3);
         Move(second, 591f, 3);
@@ -303,12 +307,28 @@ public class TrafficTests
         // Released, and the first pushed on by the second close behind it.
         Assert.True(!first.IsBraking && !second.IsBraking && first.IsGasing);
 
-        // On red, at the stop line.
+        // On red, at the stop line, and held there with a police car ahead and the next lane clear.
         Move(first, 399f, 3);
         Move(second, 394.5f, 3);
         Wait(1f);
         Assert.True(first.IsBraking && second.IsBraking);
-        Wait(5f);
+        Move(cab, 300f, 1);
+        police.transform.position = new Vector3(410f, Road.Lane(3), 0f);
+        police.SetActive(true);
+        Wait(0.5f);
+        Assert.True(first.IsBraking);
+        police.SetActive(false);
+        Wait(4.5f);
         Assert.True(!first.IsBraking && !second.IsBraking);
+
+        // Hit by the police car: held for 3 s, then let go to drive on.
+        police.transform.position = first.transform.position;
+        police.SetActive(true);
+        Wait(0.1f);
+        Assert.True(first.AllowMovementSign > 0);
+        police.SetActive(false);
+        Wait(3.5f);
+        Assert.Equal(0, first.AllowMovementSign);
+        Assert.DoesNotContain("error:", Log.ToString());
     }
 }
