@@ -60,13 +60,12 @@ public class FamePanel : MonoBehaviour {
 		_fameText.text = curFame;
 		Chauffeur.Instance.Fame = curFame;
 		
-		// The highest rank has no next one: the bar stays full and the run's xp is kept at once.
+		// The highest rank has no next one: the run ends at once as a bar short of a new rank (the
+		// slider is still at 0 from Start), and the bar then shows full.
 		if (_nextFameIndex >= FameFormatsList.Count) {
+			if (!IsFromMainMenu)
+				BarFilled ();
 			_fameSlider.value = 1f;
-			if (!IsFromMainMenu) {
-				Chauffeur.Instance.Experience = tempXp;
-				_exitButton.gameObject.SetActive (true);
-			}
 			return;
 		}
 		FameFormat nextFameFormat = FameFormatsList [_nextFameIndex];

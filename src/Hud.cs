@@ -493,12 +493,13 @@ public class Hud : MonoBehaviour {
         CommandToTaxi();
         _travelText.text = ((int)taxiCab.Vehicle.Travelled).ToString();
         // When both cars are set, a chasing police car takes precedence over the emergency car.
+        bool policeChasing = taxiCab.NearPoliceCar != null && (taxiCab.NearPoliceCar.GetComponent<PoliceCar>().CurrentState == PoliceCarStates.Chase);
         if ((taxiCab.BehindEmergencyCar != null && taxiCab.BehindEmergencyCar.GetComponent<EmergencyCar>().IsFolowing) ||
-           (taxiCab.NearPoliceCar != null && (taxiCab.NearPoliceCar.GetComponent<PoliceCar>().CurrentState == PoliceCarStates.Chase))) {
+           policeChasing) {
             var anchoredPosition = _behindCarTr.anchoredPosition;
             GameObject behindObject = null;
             if (taxiCab.BehindEmergencyCar != null) behindObject = taxiCab.BehindEmergencyCar;
-            if (taxiCab.NearPoliceCar != null && taxiCab.NearPoliceCar.GetComponent<PoliceCar>().CurrentState == PoliceCarStates.Chase) behindObject = taxiCab.NearPoliceCar;
+            if (policeChasing) behindObject = taxiCab.NearPoliceCar;
             // Row offset from the initial position: a LineStep of 3 with _roadOffset 60 gives
             // +120, and LineStep 1 gives the initial row.
             anchoredPosition.y = _emergencyInitPos.y + (behindObject.GetComponent<SortedObject>().LineStep - 1) * _roadOffset;

@@ -313,7 +313,7 @@ public class TrafficTests
         Wait(1f);
         Assert.True(first.IsBraking && second.IsBraking);
         Move(cab, 300f, 1);
-        police.transform.position = new Vector3(410f, Road.Lane(3), 0f);
+        Move(police.transform, 410f, 3);
         police.SetActive(true);
         Wait(0.5f);
         Assert.True(first.IsBraking);
