@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Host;
 
-/// <summary>After the ride: the failed and pause panel, quests, XP and fame, the special offer and the league score (issue 6).</summary>
+/// <summary>After the ride: the failed and pause panel, quests, XP and fame, the special offer and the league score.</summary>
 public class AfterRideTests
 {
     static readonly string[] Ride = { "send MainMenu EnvironmentButton_Click 0", "wait 1", P("start_down"), "wait 1", P("start_up") };

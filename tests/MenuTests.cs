@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Host;
 
-/// <summary>The menu, the phone gift, settings, the player's name, notices and the saved profile (issue 7).</summary>
+/// <summary>The menu, the phone gift, settings, the player's name, notices and the saved profile.</summary>
 public class MenuTests
 {
     const string Name = "type UserNamePanel/_nameInputField Ali\nclick UserNamePanel/_applyButton";

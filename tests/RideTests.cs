@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Host;
 
-/// <summary>A ride (issue 4) and the tutorial ride (issue 7, job 3).</summary>
+/// <summary>A ride and the tutorial ride.</summary>
 public class RideTests
 {
     static readonly string Start = P("start_down") + "\nwait 1\n" + P("start_up");

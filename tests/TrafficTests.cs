@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Host;
 
-/// <summary>Traffic rules, police, traffic and road items in a ride (issue 5).</summary>
+/// <summary>Traffic rules, police, traffic and road items in a ride.</summary>
 public class TrafficTests
 {
     const string Go = "~start_down\nwait 1\n~start_up\n";
