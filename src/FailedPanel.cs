@@ -167,7 +167,7 @@ public class FailedPanel : MonoBehaviour {
 		} else {
 			Taxicab.Instance.GameOverTaxi ();
 			SoundManager.Instance.StopSound_Cassette ();
-			SceneTransitor.Instance.TransitScene (3, true);
+			SceneTransitor.Instance.TransitScene (ScenesNumber.GamePlay, true);
 		}
 	}
 	
@@ -175,7 +175,7 @@ public class FailedPanel : MonoBehaviour {
 		Taxicab.Instance.GameOverTaxi ();
 		SoundManager.Instance.FadeOutSound_Cassette (2f);
 		
-		SceneTransitor.Instance.TransitScene (1, true);
+		SceneTransitor.Instance.TransitScene (ScenesNumber.Menu, true);
 	}
 	
 	void ClosePanel(){

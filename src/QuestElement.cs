@@ -30,9 +30,8 @@ public class QuestElement : MonoBehaviour {
 	}
 
 	void BuyQuest(){
-		// 100 is the fixed quest price. The balance is checked on Taxicab, while the money text is
-		// updated with -100.
-		if(100 > Taxicab.Instance.Money){
+		// The balance is checked on Taxicab, while the money text is updated with the price taken.
+		if(QuestManager.Quest_Price > Taxicab.Instance.Money){
 			NotifMessage.Instance.ShowNotif(NotifMessageNames.InsufficientMoney.ToString(), true);
 			return;
 		}
@@ -41,7 +40,7 @@ public class QuestElement : MonoBehaviour {
 
 		UpdateQuestLayout ();
 		var failedpanel = _failedPanelObj.GetComponent<FailedPanel> ();
-		failedpanel.UpdateMoneyText(-100);
+		failedpanel.UpdateMoneyText(-QuestManager.Quest_Price);
 		failedpanel.UpdateExperienceText();
 	}
 

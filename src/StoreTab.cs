@@ -44,7 +44,7 @@ public class StoreTab : MonoBehaviour {
     {
         _storePanelObj.GetComponent<StorePanels>().StopCassetteWithFade();
         // The cassette fade is stopped before the scene change starts.
-        SceneTransitor.Instance.TransitScene(1, true);
+        SceneTransitor.Instance.TransitScene(ScenesNumber.Menu, true);
     }
 
     //--------------------------Tabs-----------------------

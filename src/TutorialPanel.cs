@@ -63,12 +63,12 @@ public class TutorialPanel : MonoBehaviour {
 	public Button _exitButton;
 
 	/// <summary>
-	/// Without a Chauffeur instance the tutorial cannot run, so it falls back to scene 0 before
-	/// subscribing to any taxi events.
+	/// Without a Chauffeur instance the tutorial cannot run, so it falls back to the loading scene
+	/// before subscribing to any taxi events.
 	/// </summary>
 	void Start () {
 		if (Chauffeur.Instance == null) {
-			SceneManager.LoadScene (0);
+			SceneManager.LoadScene ((int)ScenesNumber.Loading);
 			return;
 		}
 
@@ -449,7 +449,6 @@ public class TutorialPanel : MonoBehaviour {
 		SoundManager.Instance.StopSound_Cassette ();
 		_tutorialTextObj.SetActive (false);
 		_exitButton.gameObject.SetActive (false);
-		// The menu loads scene 1 and continuing loads scene 3.
-		SceneTransitor.Instance.TransitScene (menu ? 1 : 3, true);
+		SceneTransitor.Instance.TransitScene (menu ? ScenesNumber.Menu : ScenesNumber.GamePlay, true);
 	}
 }

@@ -80,13 +80,13 @@ public sealed class Host
     public static StringWriter Log;
 
     /// <summary>In this process: boots a new phone to the menu, lets the current taxi be worn, and loads a ride.</summary>
-    public static Taxicab InRide(Action<TechDiagnosisParams> wear = null, int scene = 3)
+    public static Taxicab InRide(Action<TechDiagnosisParams> wear = null, ScenesNumber scene = ScenesNumber.GamePlay)
     {
         EngineHost.Reset();
         Log = new StringWriter();
         Program.Run(new StringReader("wait 3"), Log, new Host().Data);
         wear?.Invoke(Chauffeur.Instance.CurrentTaxi.TechDiagnosis);
-        EngineHost.LoadScene(scene);
+        EngineHost.LoadScene((int)scene);
         Wait(0.1f);
         return Taxicab.Instance;
     }

@@ -265,7 +265,7 @@ public class RideTests
     [Fact]
     public void TheTutorialHoldsTheTaxiAtEachPromptUntilThePlayerActsAndNeedsAProfile()
     {
-        Taxicab cab = InRide(null, 2);
+        Taxicab cab = InRide(null, ScenesNumber.Tutorial);
         TutorialPanel panel = GameObject.Find("TutorialPanel").GetComponent<TutorialPanel>();
         panel.ButtonEventFunc("start_down");
         Wait(1f);
@@ -293,8 +293,8 @@ public class RideTests
 
         EngineHost.Reset();
         Scenes.Register();
-        EngineHost.LoadScene(2);
+        EngineHost.LoadScene((int)ScenesNumber.Tutorial);
         Wait(0.1f);
-        Assert.Equal(0, EngineHost.CurrentSceneIndex);
+        Assert.Equal((int)ScenesNumber.Loading, EngineHost.CurrentSceneIndex);
     }
 }
