@@ -151,7 +151,7 @@ public static class Program
     static object Show(GameObject obj, string componentName, string memberName)
     {
         object target = componentName == "GameObject" ? obj
-            : (object)obj.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == componentName);
+            : obj.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == componentName);
         if (target == null)
         {
             throw new ArgumentException(obj.name + " has no " + componentName);

@@ -73,14 +73,14 @@ public class FamePanel : MonoBehaviour {
 
 		// Start fraction from stored xp, e.g. prev 100, next 300, xp 200 gives 0.5; a value of 1
 		// or more resets to 0.
-		float curValue = ((float)cuXp - (float)prevFameXp) / ((float)nextFameFormat.needXp - (float)prevFameXp);
+		float curValue = ((float)cuXp - prevFameXp) / (nextFameFormat.needXp - prevFameXp);
 		if (curValue >= 1f)
 			curValue = 0f;
 		
 		_fameSlider.value = curValue;
 		
 		if (!IsFromMainMenu) {
-			float toValue = ((float)tempXp - (float)prevFameXp) / ((float)nextFameFormat.needXp - (float)prevFameXp);
+			float toValue = ((float)tempXp - prevFameXp) / (nextFameFormat.needXp - prevFameXp);
 			if (toValue > 1f)
 				toValue = 1f;
 			

@@ -46,7 +46,7 @@ public class PublicCar : MonoBehaviour {
 				}
 				
 			} else if (frontVehicle.VehicleType == VehicleTypes.Public) {
-				PublicCar frontPublicCar = (frontVehicle as Component).GetComponent<PublicCar>();
+				PublicCar frontPublicCar = frontVehicle.GetComponent<PublicCar>();
 				if (frontPublicCar != null) {
 					// A public car in front that is still cruising is pushed to speed up, unless a
 					// police car is directly ahead of it.

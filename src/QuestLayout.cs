@@ -25,7 +25,7 @@ public class QuestLayout : MonoBehaviour {
 			Destroy (item.gameObject);		
 		}
 		foreach (var quest in QuestManager.Instance.InvitedsList) {
-			var element=(GameObject)Instantiate (_questElementObj,_questsParentObj.transform);
+			var element=Instantiate (_questElementObj,_questsParentObj.transform);
 			element.SetActive (true);
 			element.GetComponent<QuestElement> ().FillByQuest (quest);
 		}

@@ -27,7 +27,7 @@ public class StoreGaragePanel : MonoBehaviour {
         List<Taxi> taxis = Chauffeur.Instance.TaxisList;
         for (int i = 0; i < taxis.Count; i++) {
             Taxi taxi = taxis [i];
-            GameObject newElem = (GameObject)Instantiate (_elementObject, _elementGroup.transform);
+            GameObject newElem = Instantiate (_elementObject, _elementGroup.transform);
 			newElem.SetActive (true);
 
             StoreGarageElement garageElement = newElem.GetComponent<StoreGarageElement> ();

@@ -28,7 +28,7 @@ public class StoreRepairPanel : MonoBehaviour {
         // Stays null for any condition other than Intact, Crashed or Broken, which clears the
         // badge.
         var symbol = (Sprite)null;
-        if ((int)currTaxi.TechDiagnosis.GetHealthCondition () == (int)HealthConditions.Intact) {
+        if (currTaxi.TechDiagnosis.GetHealthCondition () == HealthConditions.Intact) {
             // Brand's integer value indexes AllCarSymbols, so the array order must match the brand
             // enum.
             symbol = SpawnTaxi.Instance.AllCarSymbols[brand].intactSprite;

@@ -345,10 +345,10 @@ public class Taxicab : MonoBehaviour
             if (!jump) {
                 if (viatorGetOffGrade == 1) {
                     // Green
-                    ChangeMoney((int)((float)destFair * (1f + destFairCoefGreen)), true, (int)((float)destFair * destFairCoefGreen), 1);
+                    ChangeMoney((int)(destFair * (1f + destFairCoefGreen)), true, (int)(destFair * destFairCoefGreen), 1);
                 } else if (viatorGetOffGrade == 2) {
                     // Yellow
-                    ChangeMoney((int)((float)destFair * (1f + destFairCoefYellow)), true, (int)((float)destFair * destFairCoefYellow), 2);
+                    ChangeMoney((int)(destFair * (1f + destFairCoefYellow)), true, (int)(destFair * destFairCoefYellow), 2);
                 }
                 
                 if (viatorGetOffGrade == 1 || viatorGetOffGrade == 2) {
@@ -363,7 +363,7 @@ public class Taxicab : MonoBehaviour
                 // Red passes bounceColor -1, while green passes 1 and yellow 2.
                 if (viatorGetOffGrade == 3) {
                     // Red
-                    ChangeMoney((int)((float)destFair * (1f + destFairCoefRed)), true, (int)((float)destFair * destFairCoefRed), -1);
+                    ChangeMoney((int)(destFair * (1f + destFairCoefRed)), true, (int)(destFair * destFairCoefRed), -1);
                     SoundManager.Instance.PlayFareAudio();
                     SoundManager.Instance.PlaySound_Driver(SoundManager.DriverSoundTypes.ViatorGetOffRed, 0.5f);
                     QuestManager.Instance.ProgressQuest(QuestTypes._1_mosafer_dar_mahdude_qermez_piade_kon, 1f, false);

@@ -148,27 +148,27 @@ public class TechDiagnosisParams
 	/// </summary>
 	public float EngineFactor
 	{
-		get{ return (float)engine / engineMax; }
+		get{ return engine / engineMax; }
 	}
 
 	public float SparkFactor
 	{
-		get{ return (float)spark / sparkMax; }
+		get{ return spark / sparkMax; }
 	}
 
 	public float LentFactor
 	{
-		get{ return (float)lent / lentMax; }
+		get{ return lent / lentMax; }
 	}
 
 	public float TireFactor
 	{
-		get{ return (float)tire / tireMax; }
+		get{ return tire / tireMax; }
 	}
 
 	public float BodyFactor
 	{
-		get{ return (float)body / bodyMax; }
+		get{ return body / bodyMax; }
 	}
 
 	/// <summary>
@@ -176,52 +176,52 @@ public class TechDiagnosisParams
 	/// </summary>
 	public float EnginePercent
 	{
-		get{ return (float)engine/ ParamsMaxValue; }
+		get{ return engine/ ParamsMaxValue; }
 	}
 
 	public float SparkPercent
 	{
-		get{ return (float)spark / ParamsMaxValue; }
+		get{ return spark / ParamsMaxValue; }
 	}
 
 	public float LentPercent
 	{
-		get{ return (float)lent / ParamsMaxValue; }
+		get{ return lent / ParamsMaxValue; }
 	}
 
 	public float TirePercent
 	{
-		get{ return (float)tire / ParamsMaxValue; }
+		get{ return tire / ParamsMaxValue; }
 	}
 
 	public float BodyPercent
 	{
-		get{ return (float)body / ParamsMaxValue;}
+		get{ return body / ParamsMaxValue;}
 	}
 		
 	public float EngineMaxPercent
 	{
-		get{ return (float)engineMax/ ParamsMaxValue; }
+		get{ return engineMax/ ParamsMaxValue; }
 	}
 
 	public float SparkMaxPercent
 	{
-		get{ return (float)sparkMax / ParamsMaxValue; }
+		get{ return sparkMax / ParamsMaxValue; }
 	}
 
 	public float LentMaxPercent
 	{
-		get{ return (float)lentMax / ParamsMaxValue; }
+		get{ return lentMax / ParamsMaxValue; }
 	}
 
 	public float TireMaxPercent
 	{
-		get{ return (float)tireMax / ParamsMaxValue; }
+		get{ return tireMax / ParamsMaxValue; }
 	}
 
 	public float BodyMaxPercent
 	{
-		get{ return (float)bodyMax / ParamsMaxValue;}
+		get{ return bodyMax / ParamsMaxValue;}
 	}
 
 	public void RepairEngine()

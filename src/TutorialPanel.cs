@@ -210,7 +210,7 @@ public class TutorialPanel : MonoBehaviour {
 		// With i from 0 to 10, the alpha alternates 0,1,0,1… every 0.2 s starting at 0.5 s, so the
 		// heart blinks and ends invisible (10 % 2 = 0) at 2.5 s.
 		for (int i = 0; i < 11; i++)
-			heartImage.DOFade ((float)(i % 2), 0.0f).SetDelay (0.5f + (float)i * 0.2f);
+			heartImage.DOFade (i % 2, 0.0f).SetDelay (0.5f + i * 0.2f);
 		RectTransform handTr = _redLightStepFinishedObj.transform.FindChild ("hand") as RectTransform;
 		Sequence seq = DOTween.Sequence ();
 		seq.Append(handTr.DOAnchorPosY(-130.0f, 0.5f));

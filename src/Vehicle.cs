@@ -390,7 +390,7 @@ public class Vehicle : MonoBehaviour
                 break;
             }
 
-            Obstacle obstacle = hit.collider.GetComponent<Obstacle>() as Obstacle;
+            Obstacle obstacle = hit.collider.GetComponent<Obstacle>();
             if (obstacle != null)
             {
                 _frontObstacleObj = hit.collider.gameObject;
@@ -643,7 +643,7 @@ public class Vehicle : MonoBehaviour
                 _allowDodgingEvent = false;
 
                 //-----换线
-                SortedObject sortedObj = this.GetComponent<SortedObject>() as SortedObject;
+                SortedObject sortedObj = this.GetComponent<SortedObject>();
 
                 sortedObj.SetLineStep(sortedObj.LineStep + _dodgeDir, false);
               
@@ -1044,7 +1044,7 @@ public class Vehicle : MonoBehaviour
         if (this.BrakeSmokePrefab != null)
         {
             var posOffset = new Vector3(-0.5f, -0.2f, -0.5f);
-            UnityEngine.GameObject smokeObj = UnityEngine.GameObject.Instantiate(this.BrakeSmokePrefab, _tr.position + posOffset, this.BrakeSmokePrefab.transform.rotation) as UnityEngine.GameObject;
+            UnityEngine.GameObject smokeObj = UnityEngine.GameObject.Instantiate(this.BrakeSmokePrefab, _tr.position + posOffset, this.BrakeSmokePrefab.transform.rotation);
             UnityEngine.GameObject.Destroy(smokeObj, 0.5f);
         }
 
@@ -1052,12 +1052,12 @@ public class Vehicle : MonoBehaviour
         {
             Transform brakeLinePrefabTr = this.BrakeLinePrefab.transform;
 
-            var lineObj = UnityEngine.GameObject.Instantiate(this.BrakeLinePrefab, _tr.position + brakeLinePrefabTr.position, brakeLinePrefabTr.rotation) as UnityEngine.GameObject;
+            var lineObj = UnityEngine.GameObject.Instantiate(this.BrakeLinePrefab, _tr.position + brakeLinePrefabTr.position, brakeLinePrefabTr.rotation);
 
             this._brakeLineDistance = 0f;
             _brakeLineTr = lineObj.transform;
 
-            _brakeLineEffectMat = (_brakeLineTr.FindChild("Line").GetComponent<MeshRenderer>() as MeshRenderer).material;
+            _brakeLineEffectMat = _brakeLineTr.FindChild("Line").GetComponent<MeshRenderer>().material;
             _brakeLineEffectMat.color = new Color(1f, 1f, 1f, 1f);
             _brakeLineEffectMat.mainTextureScale = new Vector2(1f, 1f);
 
@@ -1277,7 +1277,7 @@ public class Vehicle : MonoBehaviour
     void OnTriggerEnter2D(Collider2D other)
     {
 
-        Vehicle v = other.GetComponent<Vehicle>() as Vehicle;
+        Vehicle v = other.GetComponent<Vehicle>();
         if (v != null)
         {
             this.DoAccident(v.gameObject);

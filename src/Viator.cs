@@ -273,7 +273,7 @@ public class Viator : MonoBehaviour
 		}
 		
 		// Generate a prefab
-		GameObject prefab = (GameObject)Instantiate(DestinationPrefab, destination, Quaternion.identity);
+		GameObject prefab = Instantiate(DestinationPrefab, destination, Quaternion.identity);
 		ViatorDestination dest = prefab.GetComponent<ViatorDestination>();
 		dest.ViatorObj = gameObject;
 		_destinationObj = prefab;

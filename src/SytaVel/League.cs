@@ -550,7 +550,7 @@ namespace SytaVel
 				}
 				var statreq = new UpdatePlayerStatisticsRequest {
 					Statistics = new List<StatisticUpdate> {
-						new StatisticUpdate { StatisticName = myMatchScoreName (timeResult), Value = (int)score }
+						new StatisticUpdate { StatisticName = myMatchScoreName (timeResult), Value = score }
 					}
 				};
 
