@@ -129,11 +129,11 @@ public class FailedPanel : MonoBehaviour {
 		if (Application.platform != RuntimePlatform.Android)
 					return;
  
-		string date = "com.sytavel.heytaxi1320";
+		string packageName = "com.sytavel.heytaxi1320";
 		var intentClass = new AndroidJavaClass("android.content.Intent");
  
 		var uriClass = new AndroidJavaClass("android.net.Uri");
-		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "bazaar://details?id=" + date);
+		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "bazaar://details?id=" + packageName);
  
 		var intentObject = new AndroidJavaObject("android.content.Intent", "android.intent.action.EDIT", uriObject);
  

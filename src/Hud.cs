@@ -509,45 +509,43 @@ public class Hud : MonoBehaviour {
 
     void CommandToTaxi () {
         var taxiCab = Taxicab.Instance;
-        // This is the same Taxicab object as taxiCab; vehicle calls go through .Vehicle.
-        var taxiVeh = taxiCab;
         if (taxiCab.CurrentState == TaxicabStates.PoliceCatched) {
             return;
         }
-        if (taxiVeh.Vehicle.MovementPrevented) {
+        if (taxiCab.Vehicle.MovementPrevented) {
             return;
         }
         // The keyboard keys mirror the touch controls. B and D raise a law break and an engine
         // conk-out directly.
         if (Input.GetKeyDown(KeyCode.B)) {
-            taxiVeh.Vehicle.BrokeTheLaw(10, LawBreakTypes.HonkViolation);
+            taxiCab.Vehicle.BrokeTheLaw(10, LawBreakTypes.HonkViolation);
         }
         if (Input.GetKeyDown(KeyCode.D) && taxiCab.Vehicle.CurrentEngineState != VehicleEngineStates.Out) {
             taxiCab.SendMessage("ConkEngineOut", SendMessageOptions.DontRequireReceiver);
         }
         if (Input.GetKeyDown(KeyCode.RightArrow)) {
-            taxiVeh.Vehicle.PressGasPedal(true);
+            taxiCab.Vehicle.PressGasPedal(true);
         }
         if (Input.GetKeyUp(KeyCode.RightArrow)) {
-            taxiVeh.Vehicle.PressGasPedal(false);
+            taxiCab.Vehicle.PressGasPedal(false);
         }
         if (Input.GetKeyDown(KeyCode.LeftArrow)) {
-            taxiVeh.Vehicle.PressBrakePedal(true);
+            taxiCab.Vehicle.PressBrakePedal(true);
         }
         if (Input.GetKeyUp(KeyCode.LeftArrow)) {
-            taxiVeh.Vehicle.PressBrakePedal(false);
+            taxiCab.Vehicle.PressBrakePedal(false);
         }
         if (Input.GetKeyDown(KeyCode.UpArrow)) {
-            taxiVeh.Vehicle.DoDodge(1);
+            taxiCab.Vehicle.DoDodge(1);
         }
         if (Input.GetKeyDown(KeyCode.DownArrow)) {
-            taxiVeh.Vehicle.DoDodge(-1);
+            taxiCab.Vehicle.DoDodge(-1);
         }
         if (Input.GetKeyDown(KeyCode.H)) {
-            taxiVeh.Vehicle.PressHonkButton(true);
+            taxiCab.Vehicle.PressHonkButton(true);
         }
         if (Input.GetKeyUp(KeyCode.H)) {
-            taxiVeh.Vehicle.PressHonkButton(false);
+            taxiCab.Vehicle.PressHonkButton(false);
         }
         // Touches that start over any _touchPrevents rect (the on-screen buttons) are not treated
         // as swipes.
@@ -566,7 +564,7 @@ public class Hud : MonoBehaviour {
                     // A swipe must move more than 0.5 % of the screen height in one frame, for
                     // example 9.6 px on a 1920 px screen. Its sign picks the dodge direction.
                     if (Mathf.Abs(tDif) > Screen.height * 0.005f)
-                        taxiVeh.Vehicle.DoDodge((int)Mathf.Sign(tDif));
+                        taxiCab.Vehicle.DoDodge((int)Mathf.Sign(tDif));
                 }
             }
         }

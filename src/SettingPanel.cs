@@ -38,14 +38,14 @@ public class SettingPanel : MonoBehaviour {
 		_versionText.text = Application.version;
 
 		float curVer;
-		float vv;
+		float onlineVer;
 		// Versions are compared as floats, so a version like "1.2.3" fails to parse and the local
 		// version text is kept.
 		bool isThisVersionAFloatNumber = float.TryParse (Application.version, out curVer);
-		bool isOnlineVersionAFloatNumber = float.TryParse (User.CurrentUser.CurrentOnlineVersion, out vv);
+		bool isOnlineVersionAFloatNumber = float.TryParse (User.CurrentUser.CurrentOnlineVersion, out onlineVer);
 		if (isThisVersionAFloatNumber) {
-			if (isOnlineVersionAFloatNumber && vv > curVer)
-				_versionText.text = vv.ToString();
+			if (isOnlineVersionAFloatNumber && onlineVer > curVer)
+				_versionText.text = onlineVer.ToString();
 		}
 
 	}

@@ -31,11 +31,10 @@ public class SpawnTaxi : MonoBehaviour
         {
             // AllTaxiPrefabs must be ordered by the Brand enum values, since the brand is used as
             // the list index.
-            GameObject gameObject = this.AllTaxiPrefabs[(int)Chauffeur.Instance.CurrentTaxi.Brand];
-            GameObject taxiObj = Object.Instantiate<GameObject>(gameObject, base.transform.position, Quaternion.identity);
+            GameObject taxiPrefab = this.AllTaxiPrefabs[(int)Chauffeur.Instance.CurrentTaxi.Brand];
+            GameObject taxiObj = Object.Instantiate<GameObject>(taxiPrefab, base.transform.position, Quaternion.identity);
             SortedObject sortedObject = taxiObj.GetComponent<SortedObject>();
-            int lineStep = 4;
-            sortedObject.SetLineStep(lineStep, true);
+            sortedObject.SetLineStep(4, true);
             // The camera is optional; without it the taxi is spawned but not followed.
             if (this._cameraObj != null)
             {

@@ -68,8 +68,7 @@ public class Taxicab : MonoBehaviour
     public void ChangeMoney(int money, bool fireEvent = true, int bounce = 0, int bounceColor = 0) {
         // The bounce is the part of money that the fare's grade added or took, shown apart: a
         // green drop-off with destFair 100 passes money 120 and bounce 20, which adds 120.
-        int acc = money;
-        _money += acc;
+        _money += money;
         if (_money < 0) {
             _money = 0;
             return;
@@ -89,22 +88,22 @@ public class Taxicab : MonoBehaviour
 
         // Only a net positive change counts toward the earn-money quests. Fines and zero changes
         // leave them alone.
-        if (acc > 0) {
+        if (money > 0) {
             // Quests
-            QuestManager.Instance.ProgressQuest(QuestTypes._20_qerun_pool_darbiar, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._30_qerun_pool_darbiar, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._30_qerun_pool_darbiar__2, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._40_qerun_pool_darbiar, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._100_qerun_pool_darbiar, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._500_qerun_pool_darbiar, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._1000_qerun_pool_darbiar, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._700_qerun_pool_darbiar, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._1000_qerun_pool_darbiar__2, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._1000_qerun_pool_darbiar__3, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._1200_qerun_pool_darbiar, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._1500_qerun_pool_darbiar, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._1500_qerun_pool_darbiar__2, acc, false);
-            QuestManager.Instance.ProgressQuest(QuestTypes._1800_qerun_pool_darbiar, acc, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._20_qerun_pool_darbiar, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._30_qerun_pool_darbiar, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._30_qerun_pool_darbiar__2, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._40_qerun_pool_darbiar, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._100_qerun_pool_darbiar, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._500_qerun_pool_darbiar, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._1000_qerun_pool_darbiar, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._700_qerun_pool_darbiar, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._1000_qerun_pool_darbiar__2, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._1000_qerun_pool_darbiar__3, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._1200_qerun_pool_darbiar, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._1500_qerun_pool_darbiar, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._1500_qerun_pool_darbiar__2, money, false);
+            QuestManager.Instance.ProgressQuest(QuestTypes._1800_qerun_pool_darbiar, money, false);
         }
     }
 

@@ -390,12 +390,12 @@ public class User : MonoBehaviour
 
 
 
-    void SaveLastID(string randomID)
+    void SaveLastID(string id)
 
     {
 
         // This key is what SignIn checks to decide between logging in again and registering.
-        PlayerPrefs.SetString("lastUser", randomID);
+        PlayerPrefs.SetString("lastUser", id);
 
     }
 

@@ -37,12 +37,12 @@ public class UserNamePanel : MonoBehaviour {
 		_errorMessage.gameObject.SetActive (false);
 		// The stored name is read from the "Text FA" child of the input field rather than from the
 		// raw field text; only the raw field text is checked for length.
-		string tNM = _nameInputField.transform.FindChild ("Text FA").GetComponent< Text > ().text;
+		string shownName = _nameInputField.transform.FindChild ("Text FA").GetComponent< Text > ().text;
 		// The change notification is shown only when a name was already set, not on the first
 		// naming.
 		if (Chauffeur.Instance.ChauffeurName != string.Empty)
 			NotifMessage.Instance.ShowNotif (NotifMessageNames.ChangeUserName.ToString (), true);
-		Chauffeur.Instance.ChauffeurName = tNM;
+		Chauffeur.Instance.ChauffeurName = shownName;
 		this.gameObject.SetActive (false);
 	}
 

@@ -319,15 +319,15 @@ public class Viator : MonoBehaviour
 		if (state == ViatorStates.ByeTaxi) {
 			// Grades 1 and 2 are the green and yellow drop-offs; 3 is red and 0 is a missed
 			// drop-off.
-			sbyte isGotoDestination = _viatorInfo.getOffGrade;
+			sbyte getOffGrade = _viatorInfo.getOffGrade;
 			
 			var taxi = Taxicab.Instance;
 			taxi.RemoveViator(_viatorInfo.id, false, 0.2f, 0f, -0.2f);
 			
-			if (isGotoDestination == 1 || isGotoDestination == 2) {
+			if (getOffGrade == 1 || getOffGrade == 2) {
 				SoundManager.Instance.PlaySound_Viator(ViatorName, SoundManager.ViatorSoundTypes.TaxiGetOff);
 			}
-			if (isGotoDestination == 3 || isGotoDestination == 0) {
+			if (getOffGrade == 3 || getOffGrade == 0) {
 				SoundManager.Instance.PlaySound_Viator(ViatorName, SoundManager.ViatorSoundTypes.TaxiGetOffRedOrOut);
 			}
 			
