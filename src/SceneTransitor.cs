@@ -41,19 +41,14 @@ public class SceneTransitor : MonoBehaviour
 
     public void TransitScene(ScenesNumber scene, bool fade)
     {
-        TransitScene((int)scene, fade);
-    }
-
-    public void TransitScene(int sceneIndex, bool fade)
-    {
         if (fade)
         {
-            _pendingScene = sceneIndex;
+            _pendingScene = (int)scene;
             _pendingTime = Fade_Time;
             return;
         }
         _pendingScene = -1;
-        SceneManager.LoadScene(sceneIndex);
+        SceneManager.LoadScene((int)scene);
     }
 
     void Update()
